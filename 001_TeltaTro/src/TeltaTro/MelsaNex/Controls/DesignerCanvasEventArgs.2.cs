@@ -1,0 +1,71 @@
+#region
+
+using System.Collections.ObjectModel;
+using System.Windows;
+
+#endregion
+
+namespace TeltaTro.MelsaNex.Controls
+{
+    /// <summary>
+    /// Event Args passed with DesignerCanvas events
+    /// </summary>
+    public class DesignerCanvasEventArgs : RoutedEventArgs
+    {
+        /// <summary>
+        /// Selected Designer Item on Canvas
+        /// </summary>
+        public ObservableCollection<ISelectable> SelectedItems { get; set; }
+        /// <summary>
+        /// Which DesignerCanvas event this argument describes.
+        /// </summary>
+        public DesignerCanvasEventType EventType { get; set; }
+        public DesignerItem TargetItem { get; set; }
+
+        /// <summary>
+        /// Set only by the property-changing constructors; the other constructors leave it at its
+        /// default value, Any.
+        /// </summary>
+        public DesignerCanvasPropertyChangingType PropertyChangingType { get; private set; }
+
+        // Constructor to take event type
+        public DesignerCanvasEventArgs(DesignerCanvasEventType _type)
+        {
+            EventType = _type;
+        }
+
+        // Constructor which Takes event type as well as selected Designer Item
+        public DesignerCanvasEventArgs(DesignerCanvasEventType _type, ObservableCollection<ISelectable> _selectedItems)
+        {
+            EventType = _type;
+            SelectedItems = _selectedItems;
+        }
+
+        /// <summary>
+        /// Event arguments for the frame changing event
+        /// </summary>
+        /// <param name="type">Frame change type, i.e. "Move"</param>
+        /// <param name="occ">A collection of selected designer items</param>
+        public DesignerCanvasEventArgs(DesignerCanvasPropertyChangingType type, ObservableCollection<ISelectable> occ)
+        {
+            // These arguments always describe a property-changing event with the selected items.
+            EventType          = DesignerCanvasEventType.DesignerCanvasItemPropertyChanging;
+            PropertyChangingType = type;
+            SelectedItems      = occ;
+        }
+
+        /// <summary>
+        /// Event arguments if the designer item affected by the frame changing event is known
+        /// </summary>
+        /// <param name="type">Frame change type, i.e. "Move"</param>
+        /// <param name="targetItem">The designer item affected by the frame change event that triggered this</param>
+        public DesignerCanvasEventArgs(DesignerCanvasPropertyChangingType type, DesignerItem targetItem)
+        {
+            // The same property-changing event, but aimed at a single known item, so SelectedItems
+            // stays null.
+            EventType = DesignerCanvasEventType.DesignerCanvasItemPropertyChanging;
+            PropertyChangingType = type;
+            TargetItem = targetItem;
+        }
+    }
+}
