@@ -1,0 +1,14 @@
+namespace TeltaTro.MelsaNex.Base
+{
+    /// <summary>
+    /// Units of length on paper (layout) or screen.
+    /// </summary>
+    public enum PaperUnits
+    {
+        Inches,
+        Centimeters,
+        Millimeters,
+        Points,
+        Picas
+    }
+}
