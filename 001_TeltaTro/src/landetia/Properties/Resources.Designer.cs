@@ -1740,6 +1740,84 @@ namespace landetia.Properties {
             }
         }
         
+        public static string Sort_Button_Title {
+            get {
+                return ResourceManager.GetString("Sort_Button_Title", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Column_Column {
+            get {
+                return ResourceManager.GetString("Sort_Column_Column", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Column_Order {
+            get {
+                return ResourceManager.GetString("Sort_Column_Order", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Order_AtoZ {
+            get {
+                return ResourceManager.GetString("Sort_Order_AtoZ", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Order_False_Then_True {
+            get {
+                return ResourceManager.GetString("Sort_Order_False_Then_True", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Order_Largest_To_Smallest {
+            get {
+                return ResourceManager.GetString("Sort_Order_Largest_To_Smallest", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Order_Newest_To_Oldest {
+            get {
+                return ResourceManager.GetString("Sort_Order_Newest_To_Oldest", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Order_Oldest_To_Newest {
+            get {
+                return ResourceManager.GetString("Sort_Order_Oldest_To_Newest", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Order_Smallest_To_Largest {
+            get {
+                return ResourceManager.GetString("Sort_Order_Smallest_To_Largest", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Order_True_Then_False {
+            get {
+                return ResourceManager.GetString("Sort_Order_True_Then_False", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Order_ZtoA {
+            get {
+                return ResourceManager.GetString("Sort_Order_ZtoA", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Sort_By {
+            get {
+                return ResourceManager.GetString("Sort_Sort_By", resourceCulture);
+            }
+        }
+        
+        public static string Sort_Then_By {
+            get {
+                return ResourceManager.GetString("Sort_Then_By", resourceCulture);
+            }
+        }
+        
         public static string Standard_button_Cancel {
             get {
                 return ResourceManager.GetString("Standard_button_Cancel", resourceCulture);

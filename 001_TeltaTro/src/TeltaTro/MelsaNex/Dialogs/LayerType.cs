@@ -66,6 +66,26 @@ namespace TeltaTro.MelsaNex.Dialogs
         /// <summary>
         /// Category layer for layers derived from a range theme, such as a clean or warning range
         /// </summary>
-        ThemeCategory = 0x00000400
+        ThemeCategory = 0x00000400,
+
+        /// <summary>
+        /// Displays vector data read from a file format the map does not hold natively
+        /// </summary>
+        FileVector = 0x00000800,
+
+        /// <summary>
+        /// A table shown in the list that is not drawn as a layer
+        /// </summary>
+        Table = 0x00001000,
+
+        /// <summary>
+        /// A plain layer of objects
+        /// </summary>
+        Normal = 0x00002000,
+
+        /// <summary>
+        /// No valid layer
+        /// </summary>
+        Invalid = -1
     }
 }
