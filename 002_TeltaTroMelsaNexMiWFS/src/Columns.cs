@@ -19,20 +19,21 @@ namespace TeltaTro.MelsaNex.MiWFS
         UInt32Color,   // RGB Long Unsigned for backwards compatibility only
         DateTime,      // ODBC timestamp
         Date,          // Julian based internal.
-        Decimal,
-        Integer,
+        DbaseDecimal,
+        Int,
         SmallInt,
-        Float,
+        Double,
         Logical,
-        Char,
+        String,
         Time,
         Object,
+        FeatureGeometry,
     }
 
     /// <summary>
     /// A column class.
     /// </summary>
-    public class Columns : LinkedList<Tuple<string, MiDbType>>
+    public class Columns : LinkedList<Column>, IColumns
     {
     }
 

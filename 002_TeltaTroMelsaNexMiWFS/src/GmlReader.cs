@@ -37,7 +37,7 @@ namespace TeltaTro.MelsaNex.MiWFS
         public static DPoint ParseCoord(XmlReader xmlReader)
         {
             xmlReader.MoveToContent();
-            xmlReader.ReadStartElement("Coord", GmlConstants.Gml);
+            xmlReader.ReadStartElement(GmlConstants.Coord, GmlConstants.Gml);
 
             xmlReader.MoveToContent();
             double x = XmlConvert.ToDouble(xmlReader.ReadElementString("X", GmlConstants.Gml));

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Xml;
@@ -18,9 +20,24 @@ namespace TeltaTro.MelsaNex.MiWFS
         {
         }
 
+        /// <summary>
+        /// Sends a GetCapabilities request (version 1.1.0) to url and reads the server's answer.
+        /// The owner window is this process's handle; the timeouts are those HttpWebRequest uses by
+        /// default.
+        /// </summary>
         public static IWfsCapabilities GetCapabilities(String url)
         {
-            return null;
+            var request = new WfsCapabilitiesRequest(url, Process.GetCurrentProcess().Handle, new Version(1, 1, 0), 100000, 300000);
+            string responseFile = Path.GetTempFileName();
+            try
+            {
+                request.WfsCommunicate.Get(responseFile);
+                return new WfsCapabilitiesReader(responseFile);
+            }
+            finally
+            {
+                File.Delete(responseFile);
+            }
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace TeltaTro.MelsaNex.MiWFS
     /// <summary>
     /// Reads a saved WFS capabilities document. Loading accepts only version 1.1.0.
     /// </summary>
-    public class WfsCapabilitiesReader
+    public class WfsCapabilitiesReader : IWfsCapabilities
     {
         #region Exceptions
         /// <summary>

@@ -23,7 +23,7 @@ namespace TeltaTro.MelsaNex.MiWFS
     {
         public const string BoundedBy = "boundedBy";
         public const string Box = "Box";
-        public const string Coord = "Coord";
+        public const string Coord = "coord";
         public const string LowerCorner = "lowerCorner";
         public const string UpperCorner = "upperCorner";
         public const string CompositeCurve = "CompositeCurve";
