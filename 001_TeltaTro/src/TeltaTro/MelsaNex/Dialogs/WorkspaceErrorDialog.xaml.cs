@@ -83,6 +83,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
         {
+            _workspaceErrorController.Action = rbSave.IsChecked == true ? WorkspaceAction.Save : WorkspaceAction.Continue;
             DialogResult = true;
         }
 
