@@ -8,6 +8,8 @@ using Xunit;
 
 namespace TeltaTro.Tests.Wfs
 {
+    /// <summary>CoordSys.Flip asks CSysTranslation, whose file location is shared with its own tests.</summary>
+    [Collection("CSysTranslation")]
     public class GmlReaderTests
     {
         private static FeatureGeometry Parse(string gml, string srsName = null)
@@ -74,6 +76,15 @@ namespace TeltaTro.Tests.Wfs
         public void ParseGeometry_ReadsEachKind(string gml, string expected)
         {
             Assert.Equal(expected, Shape(Parse(gml)));
+        }
+
+        [Theory]
+        [InlineData("urn:ogc:def:crs:EPSG::4258", "<gml:Point><gml:pos>52.5 4.25</gml:pos></gml:Point>", "Point(4.25 52.5)")]
+        [InlineData("urn:ogc:def:crs:EPSG::4258", "<gml:LineString><gml:posList>52 4 53 5</gml:posList></gml:LineString>", "MultiCurve[(4 52,5 53)]")]
+        [InlineData("urn:x-ogc:def:crs:EPSG:27700", "<gml:Point><gml:pos>52.5 4.25</gml:pos></gml:Point>", "Point(52.5 4.25)")]
+        public void ParseGeometry_LatitudeFirstSystem_SwapsPositions(string srsName, string gml, string expected)
+        {
+            Assert.Equal(expected, Shape(Parse(gml, srsName)));
         }
 
         [Theory]
