@@ -39,9 +39,8 @@ namespace TeltaTro.MelsaNex.Dialogs
 			}
 
 			InitializeComponent();
-			// This is assigned once from EnableBounds rather than bound, so later changes to
-			// EnableBounds do not reach it.
-			chkBoxLimitBounds.IsEnabled = EnableBounds;
+			// Bound to EnableBounds, so "Base Map" enabling the bounds also enables the checkbox.
+			chkBoxLimitBounds.SetBinding(IsEnabledProperty, "EnableBounds");
 			Title = landetia.Properties.Resources.LargeTableWarning_Title;
 			DataContext = this; //For data binding to DLL
 		}

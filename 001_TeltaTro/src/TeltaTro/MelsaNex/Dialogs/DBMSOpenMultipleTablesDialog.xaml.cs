@@ -588,6 +588,8 @@ namespace TeltaTro.MelsaNex.Dialogs
                                 var dialog = new LargeTableMessageDialog(chkBoxLimitUsingCurrentMap.IsEnabled, findLastActiveWndwId, _controller);
                                 
                                 dialog.RowWarnLimit = RowCountWarnLimit;
+                                // The limit that "Limit rows" applies: the typed one, or 1000 as below.
+                                dialog.RowLimit = Int32.TryParse(TxtLimt.Text, out var rowLimit) ? rowLimit : 1000;
                                 var wih = new WindowInteropHelper(this);
                                 IntPtr hWnd = wih.Handle;
                                 bool? result = dialog.ShowModalDialog(hWnd, true);

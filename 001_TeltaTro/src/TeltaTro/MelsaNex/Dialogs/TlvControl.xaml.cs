@@ -241,7 +241,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 
 				// Returns an empty list when the selection does not hold tables or holds no
 				// tables.
-				if (m_TlvSelectedItems.SelectionType == TlvSelectedItems.enSelectionType.TABLES)
+				if (m_TlvSelectedItems.SelectionType == enSelectionType.TAB_SELECTION)
 				{
 					ListViewItem item;
 					TreeViewItem treeViewItem;
@@ -325,7 +325,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 			m_BitmapUngroupByType.EndInit();
 
 			// Starts in recently-opened order and in grouped (tree) mode.
-			SortingType = TlvControlBase.enSortingType.SORT_TYPE_RECENTLY_OPENED;
+			SortingType = enSortingType.SORT_TYPE_RECENTLY_OPENED;
 			// Only sets the property. btnGroupByType is not checked here, so the tree or list
 			// visibility is not changed at this point.
 			IsGroupByTypeChecked = true;
@@ -386,19 +386,19 @@ namespace TeltaTro.MelsaNex.Dialogs
 			// Define sorting order depending on SortingType
 			switch (m_SortingType)
 			{
-				case TlvControlBase.enSortingType.SORT_TYPE_ASCENDING:
+				case enSortingType.SORT_TYPE_ASCENDING:
 					m_SortDescription.Direction = ListSortDirection.Ascending;
 					// Checking the matching button raises its Checked handler. That handler skips
 					// setting SortingType because m_SortingType already equals this value.
 					btnSortAsc.IsChecked = true;
 					break;
 
-				case TlvControlBase.enSortingType.SORT_TYPE_DESCENDING:
+				case enSortingType.SORT_TYPE_DESCENDING:
 					m_SortDescription.Direction = ListSortDirection.Descending;
 					btnSortDesc.IsChecked = true;
 					break;
 
-				case TlvControlBase.enSortingType.SORT_TYPE_RECENTLY_OPENED:
+				case enSortingType.SORT_TYPE_RECENTLY_OPENED:
 					// Recently opened sorts the type nodes ascending by header, like
 					// SORT_TYPE_ASCENDING.
 					m_SortDescription.Direction = ListSortDirection.Ascending;
@@ -412,7 +412,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 
 			// In recently-opened mode only the type nodes are sorted by header. The tables inside
 			// a type, and the flat list, keep the order of the Tables collection.
-			if (m_SortingType != TlvControlBase.enSortingType.SORT_TYPE_RECENTLY_OPENED)
+			if (m_SortingType != enSortingType.SORT_TYPE_RECENTLY_OPENED)
 			{
 				// The same SortDescription is reused with a new property name, so the tree's type
 				// nodes keep sorting by "Header" while tables are sorted by "Name".
@@ -472,9 +472,9 @@ namespace TeltaTro.MelsaNex.Dialogs
 			PresentitemChecked = item;
 			btnSortAsc.IsChecked = false;
 			btnSortRO.IsChecked = false;
-			if (m_SortingType != TlvControlBase.enSortingType.SORT_TYPE_DESCENDING)
+			if (m_SortingType != enSortingType.SORT_TYPE_DESCENDING)
 			{
-				SortingType = TlvControlBase.enSortingType.SORT_TYPE_DESCENDING;
+				SortingType = enSortingType.SORT_TYPE_DESCENDING;
 			}
 		}
 
@@ -498,9 +498,9 @@ namespace TeltaTro.MelsaNex.Dialogs
 			PresentitemChecked = item;
 			btnSortAsc.IsChecked = false;
 			btnSortDesc.IsChecked = false;
-			if (m_SortingType != TlvControlBase.enSortingType.SORT_TYPE_RECENTLY_OPENED)
+			if (m_SortingType != enSortingType.SORT_TYPE_RECENTLY_OPENED)
 			{
-				SortingType = TlvControlBase.enSortingType.SORT_TYPE_RECENTLY_OPENED;				
+				SortingType = enSortingType.SORT_TYPE_RECENTLY_OPENED;				
 			}
 		}
 

@@ -103,7 +103,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 			{
 				var result = new List<TlvTableDefinition>();
 
-				if (m_TlvSelectedItems.SelectionType == enSelectionType.TABLE_TYPE_SELECTION)
+				if (m_TlvSelectedItems.SelectionType == enSelectionType.TAB_SELECTION)
 				{
 					if (m_TlvSelectedItems.SelectedTables.Count > 0)
 					{
@@ -286,8 +286,16 @@ namespace TeltaTro.MelsaNex.Dialogs
 			Keyboard.Focus(tbTableSearch);
 		}
 
+		/// <summary>
+		/// Lists only the tables whose name holds the search text (any case); the hint text and an
+		/// empty field list them all. Runs once from InitializeComponent, before the view exists.
+		/// </summary>
 		protected override void tbTableSearch_TextChanged(object sender, TextChangedEventArgs e)
 		{
+			if (_defaultView == null)
+				return;
+			var searchText = tbTableSearch.Text == landetia.Properties.Resources.TLV_Search_Text ? "" : tbTableSearch.Text;
+			_defaultView.Filter = string.IsNullOrEmpty(searchText) ? null : (Predicate<object>)(item => TlvTreeView.MatchesSearch((TlvTableDefinition)item, searchText));
 		}
 
 		private void TlvSortDropdown_Click(object sender, RoutedEventArgs e)
@@ -414,7 +422,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 
 			// The pivot moves only on a plain click that leaves exactly one table selected. Shift
 			// ranges keep growing from it.
-			if (!InputUtility.IsShiftPressed && !InputUtility.IsCtrlPressed && m_TlvSelectedItems.SelectionType == enSelectionType.TABLE_TYPE_SELECTION && m_TlvSelectedItems.Count == 1)
+			if (!InputUtility.IsShiftPressed && !InputUtility.IsCtrlPressed && m_TlvSelectedItems.SelectionType == enSelectionType.TAB_SELECTION && m_TlvSelectedItems.Count == 1)
 			{
 				_shiftSelectPivot = m_TlvSelectedItems.SelectedTables[0];
 			}
@@ -494,7 +502,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 		/// </summary>
 		private void TableListView_OnMouseMove(object sender, MouseEventArgs e)
 		{
-			if (_bCanStartDragDrop && e.LeftButton == MouseButtonState.Pressed && m_TlvSelectedItems.SelectionType == enSelectionType.TABLE_TYPE_SELECTION)
+			if (_bCanStartDragDrop && e.LeftButton == MouseButtonState.Pressed && m_TlvSelectedItems.SelectionType == enSelectionType.TAB_SELECTION)
 			{
 				System.Windows.Point mousePosition = e.GetPosition(this);
 				if (Math.Abs(mousePosition.Y - this._dragStartPoint.Y) > 1) //register vertical move
