@@ -283,6 +283,49 @@ namespace TeltaTro.MelsaNex.Controls
         }
 
         /// <summary>
+        /// Moves every point by the given offsets (the frame was moved).
+        /// </summary>
+        public void RepositionPolyline(double horizontalChange, double verticalChange)
+        {
+            if (!HasShape) { return; }
+            PointCollection shapePoints = _shapePoints;
+            for (int i = 0; i < shapePoints.Count; i++)
+            {
+                shapePoints[i] = new Point(shapePoints[i].X + horizontalChange, shapePoints[i].Y + verticalChange);
+            }
+        }
+
+        /// <summary>
+        /// The top edge was dragged: the bottom edge stays and the Y values scale to the new height,
+        /// initialHeight + deltaHeight. The other three work the same way for their edge.
+        /// </summary>
+        public void UpdatePointsDuringDragUp(double initialTop, double initialHeight, double deltaHeight) =>
+            ScalePoints(false, initialTop + initialHeight, initialHeight, deltaHeight);
+
+        public void UpdatePointsDuringDragDown(double initialTop, double initialHeight, double deltaHeight) =>
+            ScalePoints(false, initialTop, initialHeight, deltaHeight);
+
+        public void UpdatePointsDuringDragLeft(double initialLeft, double initialWidth, double deltaWidth) =>
+            ScalePoints(true, initialLeft + initialWidth, initialWidth, deltaWidth);
+
+        public void UpdatePointsDuringDragRight(double initialLeft, double initialWidth, double deltaWidth) =>
+            ScalePoints(true, initialLeft, initialWidth, deltaWidth);
+
+        private void ScalePoints(bool horizontal, double fixedEdge, double initialSize, double deltaSize)
+        {
+            if (!HasShape || initialSize <= 0) { return; }
+            double factor = (initialSize + deltaSize) / initialSize;
+            PointCollection shapePoints = _shapePoints;
+            for (int i = 0; i < shapePoints.Count; i++)
+            {
+                Point point = shapePoints[i];
+                shapePoints[i] = horizontal
+                    ? new Point(fixedEdge + (point.X - fixedEdge) * factor, point.Y)
+                    : new Point(point.X, fixedEdge + (point.Y - fixedEdge) * factor);
+            }
+        }
+
+        /// <summary>
         /// Gets the type of this <see cref="CanvasShape"/>.
         /// </summary>
         public override CanvasShapeType Type => CanvasShapeType.Polyline;

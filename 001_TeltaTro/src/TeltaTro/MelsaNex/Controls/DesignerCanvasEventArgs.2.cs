@@ -10,23 +10,13 @@ namespace TeltaTro.MelsaNex.Controls
     /// <summary>
     /// Event Args passed with DesignerCanvas events
     /// </summary>
-    public class DesignerCanvasEventArgs : RoutedEventArgs
+    public partial class DesignerCanvasEventArgs : RoutedEventArgs
     {
         /// <summary>
         /// Selected Designer Item on Canvas
         /// </summary>
         public ObservableCollection<ISelectable> SelectedItems { get; set; }
-        /// <summary>
-        /// Which DesignerCanvas event this argument describes.
-        /// </summary>
-        public DesignerCanvasEventType EventType { get; set; }
         public DesignerItem TargetItem { get; set; }
-
-        /// <summary>
-        /// Set only by the property-changing constructors; the other constructors leave it at its
-        /// default value, Any.
-        /// </summary>
-        public DesignerCanvasPropertyChangingType PropertyChangingType { get; private set; }
 
         // Constructor to take event type
         public DesignerCanvasEventArgs(DesignerCanvasEventType _type)

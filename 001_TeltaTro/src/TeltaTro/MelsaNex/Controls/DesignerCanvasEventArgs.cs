@@ -6,7 +6,7 @@ namespace TeltaTro.MelsaNex.Controls
 	/// Routed event payload for the designer canvas; which properties carry data depends on
 	/// EventType, and unset ones keep their default values.
 	/// </summary>
-	public class DesignerCanvasEventArgs : RoutedEventArgs
+	public partial class DesignerCanvasEventArgs : RoutedEventArgs
 	{
 		public DesignerCanvasEventType EventType { get; set; }
 		public Point ClickedPoint { get; set; }

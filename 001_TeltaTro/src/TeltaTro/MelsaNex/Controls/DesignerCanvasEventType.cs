@@ -39,7 +39,9 @@ namespace TeltaTro.MelsaNex.Controls
         /// The cancel event lets listeners drop a partly recorded action that never reaches its
         /// end.
         /// </summary>
-        DesignerCanvasSelectionPropertyChangeCancel      // triggered when the undo is called before the main mouse up event can happen
+        DesignerCanvasSelectionPropertyChangeCancel,     // triggered when the undo is called before the main mouse up event can happen
+        DesignerItemDragDisabled,
+        DesignerItemDragEnabled
     }
 
     /// <summary>

@@ -135,6 +135,11 @@ namespace TeltaTro.MelsaNex.Controls
 			}
 		}
 
+        /// <summary>
+        /// How near, in canvas pixels, an edge must come to this guide to snap to it; the guide set sets it.
+        /// </summary>
+        public double SnapDistance { get; set; }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected void DesignerCanvasSizeChanged(object sender, SizeChangedEventArgs e)

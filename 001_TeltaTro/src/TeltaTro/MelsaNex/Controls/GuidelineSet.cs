@@ -15,11 +15,11 @@ namespace TeltaTro.MelsaNex.Controls
         private double _snapDistance;
         private bool _snapToGuideLineOn = true;
 
-        private readonly GuidelineComparer _guidelineComparer;
+        private readonly GuidelineAdornerSet.GuidelineComparer _guidelineComparer;
 
         public GuidelineSet()
         {
-            _guidelineComparer = new GuidelineComparer();
+            _guidelineComparer = new GuidelineAdornerSet.GuidelineComparer();
         }
 
         /// <summary>
@@ -331,34 +331,6 @@ namespace TeltaTro.MelsaNex.Controls
             if (HasVerticalGuidelines)
             {
                 _verticalGuidelines.Clear();
-            }
-        }
-
-        /// <summary>
-        /// Sorts nulls first and treats positions within the EqualDoubles tolerance as equal.
-        /// </summary>
-        internal class GuidelineComparer : IComparer<GuidelineAdorner>
-        {
-            public int Compare(GuidelineAdorner x, GuidelineAdorner y)
-            {
-                if (x == null)
-                {
-                    if (y == null)
-                        return 0;
-                    else
-                        return -1;
-                }
-                else
-                {
-                    if (y == null)
-                        return 1;
-                }
-                if (EqualDoubles(x.ReferencePosition, y.ReferencePosition))
-                    return 0;
-                if (x.ReferencePosition < y.ReferencePosition)
-                    return -1;
-                else
-                    return 1;
             }
         }
     }

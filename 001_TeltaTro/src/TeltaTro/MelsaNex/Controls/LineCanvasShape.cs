@@ -6,6 +6,7 @@ using System.Windows.Shapes;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using TeltaTro.MelsaNex.Base;
+using TeltaTro.MelsaNex.Controllers;
 #endregion
 
 
@@ -69,6 +70,27 @@ namespace TeltaTro.MelsaNex.Controls
             line.StrokeEndLineCap = PenLineCap.Round;
             Shape = line;
             IsPixels = isPixels;
+        }
+
+        /// <summary>
+        /// True if position and width are in pixels, false if in inches.
+        /// </summary>
+        public bool IsPixels { get; set; }
+
+        public override CanvasShapeType Type => CanvasShapeType.Line;
+
+        /// <summary>
+        /// Without a controller, a black line; otherwise a line in the controller's current line pen and width.
+        /// </summary>
+        public override CanvasShape CreateInstance(ILayoutController controller)
+        {
+            if (controller == null)
+            {
+                return new LineCanvasShape();
+            }
+
+            WpfPen wpfPen = controller.GetCurrentLineWpfPen();
+            return new LineCanvasShape(GetColoredBrush(wpfPen, 0), WpfPenHelper.PenThickness(controller.GetCurrentLineWidth(), wpfPen.WpfPenPasses[0].WidthAdjustment));
         }
 
         /// <summary>
