@@ -65,7 +65,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 // The warning icon is cosmetic. If anything fails, the image and window icon stay
                 // unset and the dialog still opens.
                 var hBitmap = SystemIcons.Warning.ToBitmap().GetHbitmap();
-                imgWarning.Source = Icon = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                imgWarning.Source = Icon = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
                 // The GDI handle from GetHbitmap belongs to the caller and is freed once the
                 // BitmapSource has been made from it.
                 NativeMethods.DeleteObject(hBitmap);
