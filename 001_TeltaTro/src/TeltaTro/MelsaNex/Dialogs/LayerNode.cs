@@ -23,31 +23,31 @@ namespace TeltaTro.MelsaNex.Dialogs
         /// The label text and tooltips are read from resources once, when the type is loaded, so a
         /// language change at run time does not reach nodes built later.
         /// </summary>
-        private static String LABELS_OUT_OF_ZOOM = Resources.LC_Label_LabelsOutOfZoom;
-        private static String LABELS_OUT_OF_ZOOM_TOOLTIP = Resources.LC_Tooltip_LabelsOutOfZoom;
+        private static String LABELS_OUT_OF_ZOOM = landetia.Properties.Resources.LC_Label_LabelsOutOfZoom;
+        private static String LABELS_OUT_OF_ZOOM_TOOLTIP = landetia.Properties.Resources.LC_Tooltip_LabelsOutOfZoom;
 
-        private static String STYLE_OVERRIDE = Resources.LC_Tooltip_StyleOverride;
+        private static String STYLE_OVERRIDE = landetia.Properties.Resources.LC_Tooltip_StyleOverride;
         /// <summary>
         /// Each ON/OFF tooltip is the resource text with PROP_ON or PROP_OFF appended, so an icon's
         /// tooltip is its name plus its current state.
         /// </summary>
         private static String STYLE_OVERRIDE_ON = STYLE_OVERRIDE + PROP_ON;
         private static String STYLE_OVERRIDE_OFF = STYLE_OVERRIDE + PROP_OFF;
-        private static String EDITABLE = Resources.LC_Tooltip_Editable;
+        private static String EDITABLE = landetia.Properties.Resources.LC_Tooltip_Editable;
         private static String EDITABLE_ON = EDITABLE + PROP_ON;
         private static String EDITABLE_OFF = EDITABLE + PROP_OFF;
-        private static String SELECTABLE = Resources.LC_Tooltip_Selectable;
+        private static String SELECTABLE = landetia.Properties.Resources.LC_Tooltip_Selectable;
         private static String SELECTABLE_ON = SELECTABLE + PROP_ON;
         private static String SELECTABLE_OFF = SELECTABLE + PROP_OFF;
-        private static String AUTOLABELS = Resources.LC_Tooltip_AutoLabels;
+        private static String AUTOLABELS = landetia.Properties.Resources.LC_Tooltip_AutoLabels;
         private static String AUTOLABELS_ON = AUTOLABELS + PROP_ON;
         private static String AUTOLABELS_OFF = AUTOLABELS + PROP_OFF;
 
-        private static String FILTER_ON = Resources.LC_Tooltip_Filter + PROP_ON;
-        private static String FILTER_OFF = Resources.LC_Tooltip_Filter + PROP_OFF;
+        private static String FILTER_ON = landetia.Properties.Resources.LC_Tooltip_Filter + PROP_ON;
+        private static String FILTER_OFF = landetia.Properties.Resources.LC_Tooltip_Filter + PROP_OFF;
 
-        protected static String TT_StyleOverride = Resources.LC_Tooltip_ZoomLayeredStyleOverride;
-        protected static String TT_LabelOverride = Resources.LC_Tooltip_ZoomLayeredLabelOverride;
+        protected static String TT_StyleOverride = landetia.Properties.Resources.LC_Tooltip_ZoomLayeredStyleOverride;
+        protected static String TT_LabelOverride = landetia.Properties.Resources.LC_Tooltip_ZoomLayeredLabelOverride;
 
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace TeltaTro.MelsaNex.Dialogs
         /// <summary>
         /// How maps that are not active are shown in the layer list.
         /// </summary>
-        ShowAllMaps = 0,
+        ShowAll = 0,
         HideInactiveMaps =1,
         CollapseInactiveMaps =2
     }

@@ -20,16 +20,16 @@ namespace TeltaTro.MelsaNex.Dialogs
 	/// </summary>
 	public class MapNode : SimpleRootNode, ILayerControlNode, IMultiSelectNode, IEditableNode
 	{
-        protected static string PROP_ON = Resources.LC_Tooltip_PropertyStateOn;
-        protected static string PROP_OFF = Resources.LC_Tooltip_PropertyStateOff;        
-        private static string SELECTABLE_LABELS = Resources.LC_Tooltip_SelectableLabels;
+        protected static string PROP_ON = landetia.Properties.Resources.LC_Tooltip_PropertyStateOn;
+        protected static string PROP_OFF = landetia.Properties.Resources.LC_Tooltip_PropertyStateOff;        
+        private static string SELECTABLE_LABELS = landetia.Properties.Resources.LC_Tooltip_SelectableLabels;
         /// <summary>
         /// The on/off tooltip texts are built by plain concatenation of the label text and the
         /// state suffix, so any separator must live in the resource strings.
         /// </summary>
         private static string SELECTABLE_LABELS_ON = SELECTABLE_LABELS + PROP_ON;
         private static string SELECTABLE_LABELS_OFF = SELECTABLE_LABELS + PROP_OFF;
-        private static string _mapFrameInLayout = Resources.LC_ToolTip_MapFrameInLayout; 
+        private static string _mapFrameInLayout = landetia.Properties.Resources.LC_ToolTip_MapFrameInLayout; 
 
         private bool m_bIgnoreSelectableLabelsCheckedEvent = false;
         private string m_mapName;

@@ -32,14 +32,14 @@ namespace TeltaTro.MelsaNex.Dialogs
         private bool m_isVisExprLayerHidden = false;
         protected bool m_isOverride = false;
         protected bool m_bIgnoreVisibleCheckedEvent = false;
-        private static string VISIBLE = Resources.LC_Tooltip_Visible;
-        protected static string PROP_ON = Resources.LC_Tooltip_PropertyStateOn;
-        protected static string PROP_OFF = Resources.LC_Tooltip_PropertyStateOff;
+        private static string VISIBLE = landetia.Properties.Resources.LC_Tooltip_Visible;
+        protected static string PROP_ON = landetia.Properties.Resources.LC_Tooltip_PropertyStateOn;
+        protected static string PROP_OFF = landetia.Properties.Resources.LC_Tooltip_PropertyStateOff;
         private static string VISIBLE_ON = VISIBLE + PROP_ON;
         private static string VISIBLE_OFF = VISIBLE + PROP_OFF;
-        private static string LAYER_OUT_OF_ZOOM_TOOLTIP = Resources.LC_Tooltip_LayerOutOfZoom;
-        private static string LAYER_VIS_EXPR_HIDDEN_TOOLTIP = Resources.LC_Tooltip_LayerVisExprHidden;
-        private static string OVERRIDE_OUT_OF_ZOOM_TOOLTIP = Resources.LC_Tooltip_OverrideOutOfZoom;
+        private static string LAYER_OUT_OF_ZOOM_TOOLTIP = landetia.Properties.Resources.LC_Tooltip_LayerOutOfZoom;
+        private static string LAYER_VIS_EXPR_HIDDEN_TOOLTIP = landetia.Properties.Resources.LC_Tooltip_LayerVisExprHidden;
+        private static string OVERRIDE_OUT_OF_ZOOM_TOOLTIP = landetia.Properties.Resources.LC_Tooltip_OverrideOutOfZoom;
 
         protected static DropShadowEffect _glowEffect;
         private ILcView m_view = null;
@@ -313,7 +313,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 m_textbox.Visibility = Visibility.Collapsed;
 
                 // grab focus - after editing done - so node receives focus events - such as key events
-                LcLayerTree treeView = this.FindVisualAncestorByType<LcLayerTree>();
+                LcLayerTree treeView = VisualTreeHelperEx.FindVisualAncestorByType<LcLayerTree>(this);
 
                 if (treeView != null)
                 {

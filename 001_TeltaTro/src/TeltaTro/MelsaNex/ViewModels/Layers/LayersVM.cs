@@ -677,7 +677,7 @@ namespace TeltaTro.MelsaNex.ViewModels.Layers
 			if (layer.LcView != null)
 			{
 				var order = layer.LcView.LcController.GetThemeRowOrder(layer.LayerDefinition);
-				LegendSorter.SortLegendRows(cvs, order, HasAllOthers(ld.ThemeDefinition), allowCategorySort: true);
+				LegendSorter.SortLegendRows(cvs, order, HasAllOthers(ld.ThemeDefinition), needToAdjustDisplayIndex: true);
 			}
 
 			// The sorted view is enumerated, not rowList, so categories follow the legend order.
