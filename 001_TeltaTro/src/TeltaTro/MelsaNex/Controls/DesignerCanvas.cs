@@ -71,6 +71,8 @@ namespace TeltaTro.MelsaNex.Controls
     {
       CurrentTool = Tool.Select;
       AllowDrop = true;
+      // The default template of the DesignerItems placed on this canvas.
+      Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/landetia;component/DesignerCanvas/DesignerItem.xaml", UriKind.RelativeOrAbsolute) });
     }
 
     #region Dispose Pattern
