@@ -71,6 +71,8 @@ namespace TeltaTro.MelsaNex.Controls
     {
       CurrentTool = Tool.Select;
       AllowDrop = true;
+      // Scale zooms through this transform.
+      LayoutTransform = new ScaleTransform( 1, 1 );
       // The default template of the DesignerItems placed on this canvas.
       Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/landetia;component/DesignerCanvas/DesignerItem.xaml", UriKind.RelativeOrAbsolute) });
     }
@@ -1887,8 +1889,8 @@ namespace TeltaTro.MelsaNex.Controls
               Canvas.SetTop( newItem, Math.Max( 0, pntDrop.Y ) );
             }
 
-            // Add DesignerItem to Children list in default behaviour
-            this.Children.Add( newItem );
+            // Add DesignerItem the way every item is added, so it is hooked up and reported
+            this.AddDesignerItem( newItem, new Point( Canvas.GetLeft( newItem ), Canvas.GetTop( newItem ) ) );
 
             // Make sure that the new item is the only thing selected.
             this.SetDesignerItemSelection( newItem );

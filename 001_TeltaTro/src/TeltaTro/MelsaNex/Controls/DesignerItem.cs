@@ -904,6 +904,8 @@ namespace TeltaTro.MelsaNex.Controls
                     BorderThickness = new Thickness(targetBorderThickness);
                     BorderMargin = -targetBorderThickness;
                     AddStyleElementsToCanvas();
+                    // BorderPen is no dependency property, so OnPropertyChanged never sees it.
+                    RaiseDesignerItemChangedEvent(DesignerCanvasEventType.DesignerItemStylesChanged);
                 }
 
                 NotifyPropertyChanged("ShowTempFrameBorder");
