@@ -128,9 +128,16 @@ namespace TeltaTro.MelsaNex.Controls
             }
         }
 
+        /// <summary>
+        /// As in the element tree, a focus loss while the pointer is over the box does not end the
+        /// edit; otherwise the new name is kept.
+        /// </summary>
         private void TextBoxName_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            EndEdit(true);
+            if (!textBoxName.IsMouseOver)
+            {
+                EndEdit(true);
+            }
         }
     }
 }
