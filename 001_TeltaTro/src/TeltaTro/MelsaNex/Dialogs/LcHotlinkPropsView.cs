@@ -324,11 +324,14 @@ namespace TeltaTro.MelsaNex.Dialogs
 
             // Pads the first header with spaces until its text starts at least at the item text's
             // left edge plus one 3D border width, so the header lines up with the row text rather
-            // than with the check box. At least one space is always added.
+            // than with the check box. At least one space is always added. The spaces are measured
+            // in front of the header text, as the difference: where a text of spaces alone measures
+            // the same however long it is (Mono), the loop would never end.
+            string header = _theController.GetHotlinkStrings(3451);
             do
             {
                 legend += " ";
-                legendwidth = TextRenderer.MeasureText(legend, lvHLGrid.Font).Width;
+                legendwidth = TextRenderer.MeasureText(legend + header, lvHLGrid.Font).Width - TextRenderer.MeasureText(header, lvHLGrid.Font).Width;
             } while(legendwidth < (bounds.Left + gap));
             legend += _theController.GetHotlinkStrings(3451);
 
