@@ -18,6 +18,7 @@ namespace TeltaTro.Tests.Forms
             using (var view = new ScaleBarView(controller))
             {
                 view.Show();
+                Assert.Equal("Create Scale Bar", view.Text);
                 Find<ComboBox>(view, "paperUnitComboBox").SelectedIndex = 1;  // cm
                 Find<ComboBox>(view, "groundUnitCmboBox").SelectedIndex = 1;  // km
                 Find<ComboBox>(view, "typeComboBox").SelectedIndex = 2;
