@@ -75,8 +75,10 @@ namespace TeltaTro.Tests.Forms
             Assert.True(copy.IsTransparent.Value);
             Assert.NotSame(info.RegionSwatch, copy.RegionSwatch);
             Assert.NotSame(info.AdornmentInformation.Value, copy.AdornmentInformation.Value);
+            // Clone ends with Reset: the copy starts clean and from then on follows its edits.
             Assert.False(copy.Dirty);
-            Assert.True(info.Dirty);
+            copy.GroundUnit.Value = 2;
+            Assert.True(copy.Dirty);
 
             info.Dispose();
             Assert.Throws<ObjectDisposedException>(() => info.Clone());
