@@ -5,5 +5,9 @@ namespace TeltaTro.MelsaNex.Dialogs
     /// </summary>
     public class TableDefinition
     {
+        /// <summary>
+        /// The table's name; the add-layer list shows it (DisplayMember "Name").
+        /// </summary>
+        public string Name { get; set; }
     }
 }
