@@ -12,7 +12,6 @@ namespace TeltaTro.MelsaNex.LayerControl.ControlView { }
 namespace TeltaTro.MelsaNex.Literals { }
 namespace TeltaTro.MelsaNex.Mapping { }
 namespace TeltaTro.MelsaNex.Mvp { }
-namespace TeltaTro.MelsaNex.NativeInterop { }
 namespace TeltaTro.MelsaNex.Parsing { }
 namespace TeltaTro.MelsaNex.Raster { }
 namespace TeltaTro.MiSense.Wpf { }
