@@ -871,6 +871,11 @@ namespace TeltaTro.MelsaNex.Dialogs
 
         public void ClearSelection(bool bFireLayerSelectionChanged)
         {
+            DeselectAll();
+            if (bFireLayerSelectionChanged)
+            {
+                OnSelectionChanged();
+            }
         }
 
         public override void OnSelectionChanged()
