@@ -35,6 +35,18 @@ namespace TeltaTro.MelsaNex.Controls
 			IsDrawing = false;
 			DrawModeOn = false;
 			SymbolMode = false;
+			// The canvas takes keyboard focus (GrabKeyboardFocus, polyline drawing) to receive keys.
+			Focusable = true;
+		}
+
+		/// <summary>
+		/// While a polyline is drawn, Backspace takes back the last point and Shift or Ctrl turns
+		/// the preview segment.
+		/// </summary>
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			base.OnKeyDown(e);
+			(this.CanvasShape as CanvasPolylineShape)?.HandleKeyOperationsOnShape(e.Key);
 		}
 
 		protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
