@@ -190,8 +190,10 @@ namespace TeltaTro.Tests.Model
                 Assert.False(clone.Dirty);
 
                 copied.Dispose();
-                Assert.Equal(new[] { new UIntPtr(101) }, freed);
+                // Contains, not Equal: the finalizer thread may free other wrappers' handles meanwhile.
+                Assert.Contains(new UIntPtr(101), freed);
                 Assert.Throws<ObjectDisposedException>(() => copied.FHandle);
+                GC.KeepAlive(label);
             }
             finally
             {
