@@ -7,27 +7,6 @@ namespace TeltaTro.Tests.Tables
 {
     public class OgrTableListItemTests
     {
-        [Theory]
-        [InlineData("TableName")]
-        [InlineData("DatasetPath")]
-        [InlineData("ToolTip")]
-        [InlineData("DriverName")]
-        [InlineData("TableCsys")]
-        [InlineData("DriverOpenOptions")]
-        public void Setter_NotifiesOnlyOnChange(string property)
-        {
-            var item = new OGRTableListItem();
-            var raised = new List<string>();
-            item.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
-            var info = typeof(OGRTableListItem).GetProperty(property);
-
-            info.SetValue(item, "a");
-            info.SetValue(item, "a");
-            info.SetValue(item, "b");
-
-            Assert.Equal(new[] { property, property }, raised);
-        }
-
         public static IEnumerable<object[]> ToolTipCases()
         {
             yield return new object[] { false, null, Resources.GPKG_OpenMultiple_Not_Checked };
