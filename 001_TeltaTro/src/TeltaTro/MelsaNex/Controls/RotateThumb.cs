@@ -83,7 +83,7 @@ namespace TeltaTro.MelsaNex.Controls
             //calculate the axis of rotation: this is the designerItem's rendertransform origin.
             //we need this as a point having it's coordinates relative to the
             //DesignerCanvas i.e. its parent container.
-            this._axisPoint = this._designerItem.TranslatePoint(new Point(this._designerItem.RenderTransformOrigin.X, this._designerItem.RenderTransformOrigin.Y), this._canvas);
+            this._axisPoint = this._designerItem.TranslatePoint(new Point(this._designerItem.ActualWidth * this._designerItem.RenderTransformOrigin.X, this._designerItem.ActualHeight * this._designerItem.RenderTransformOrigin.Y), this._canvas);
 
             //calculate coordinates of mouse cursor now (at the beginning of the drag operation) 
             //relative to the axis of rotation
