@@ -71,13 +71,14 @@ namespace TeltaTro.MelsaNex.Base
         }
 
         /// <summary>
-        /// The angle of the line from one point to another, in degrees in [0, 360), measured in
-        /// screen coordinates (y grows downward).
+        /// The angle of the line from one point to another, in degrees in (0, 360], measured in
+        /// screen coordinates (y grows downward). Due east is 360, which DrawingCanvas's (0, 90] ...
+        /// (270, 360] bands take in.
         /// </summary>
         public static double GetAngle(Point from, Point to)
         {
             var angle = Math.Atan2(to.Y - from.Y, to.X - from.X) * 180.0 / Math.PI;
-            if (angle < 0)
+            if (angle <= 0)
                 angle += 360.0;
             return angle;
         }
