@@ -164,6 +164,10 @@ namespace TeltaTro.MelsaNex.Collections
             }
         }
 
+        /// <summary>
+        /// Only Dispose() marks the list disposed: a finalizer of a container that still holds the
+        /// list may run after the list's own and walk its items.
+        /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (!_disposed)
@@ -178,8 +182,8 @@ namespace TeltaTro.MelsaNex.Collections
                             item.Dispose();
                         }
                         _items.Clear();
+                        _disposed = true;
                     }
-                    _disposed = true;
                 }
                 finally
                 {
