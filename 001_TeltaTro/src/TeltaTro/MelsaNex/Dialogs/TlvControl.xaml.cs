@@ -138,8 +138,6 @@ namespace TeltaTro.MelsaNex.Dialogs
 		/// </summary>
 		override public String TableTypeGPKG
 		{ 
-			// The GPKG and OGR nodes have no ItemsSource in the XAML, so they show only their
-			// header.
 			set { tviTableTypeGPKG.Header = value; }
 			get { return tviTableTypeGPKG.Header as String; }
 		}
@@ -411,7 +409,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 			TableTreeView.Items.SortDescriptions.Add(m_SortDescription);
 
 			// In recently-opened mode only the type nodes are sorted by header. The tables inside
-			// a type, and the flat list, keep the order of the Tables collection.
+			// a type, and the flat list, keep the order of TableCollection.
 			if (m_SortingType != enSortingType.SORT_TYPE_RECENTLY_OPENED)
 			{
 				// The same SortDescription is reused with a new property name, so the tree's type
