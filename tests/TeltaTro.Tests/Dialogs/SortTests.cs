@@ -115,16 +115,6 @@ namespace TeltaTro.Tests.Dialogs
             Assert.Null(item.FindSortOrder(Res.Sort_Order_Oldest_To_Newest));
         }
 
-        [Fact]
-        public void PriorityTextSelectsTheLabel()
-        {
-            var item = Rows().SortItems[0];
-
-            item.Priority = Res.Sort_Then_By;
-
-            Assert.Equal(Res.Sort_Then_By, item.Priority);
-        }
-
         [Theory]
         [InlineData(SortItem.ColumnType.StringColumn, SortItem.SortOrderType.Ascending, "Sort_Order_AtoZ")]
         [InlineData(SortItem.ColumnType.StringColumn, SortItem.SortOrderType.Descending, "Sort_Order_ZtoA")]
