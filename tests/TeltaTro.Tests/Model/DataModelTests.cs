@@ -93,6 +93,26 @@ namespace TeltaTro.Tests.Model
             Assert.Throws<ObjectDisposedException>(() => b.Value = 3 + list.Count);
         }
 
+        private class FinalizedList : PropertyCollection<ViewProperty<int>>
+        {
+            public void RunFinalizer()
+            {
+                Dispose(false);
+                GC.SuppressFinalize(this);
+            }
+        }
+
+        [Fact]
+        public void PropertyCollection_StillWalkedAfterItsFinalizer()
+        {
+            // A container's finalizer may run after its list's own and unsubscribes through the list.
+            var list = new FinalizedList { new ViewProperty<int>() };
+
+            list.RunFinalizer();
+
+            Assert.Single(list);
+        }
+
         [Fact]
         public void ItemIds_SortByMapThenLayerGroupAndOverride()
         {
