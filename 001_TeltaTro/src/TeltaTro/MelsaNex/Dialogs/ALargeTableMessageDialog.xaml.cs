@@ -17,6 +17,8 @@ namespace TeltaTro.MelsaNex.Dialogs
 		private readonly IDBMSOpenMultipleTablesController _controller;
 		private readonly int _mapWin;
 		private bool _enableBounds;
+		private int _rowLimit;
+		private int _rowWarnLimit;
 
 		/// <summary>
 		/// Constructor
@@ -59,12 +61,12 @@ namespace TeltaTro.MelsaNex.Dialogs
 		/// <summary>
 		/// Get/sets maximum number of rows to be loaded/scanned.
 		/// </summary>
-		public int RowLimit { get; set; }
+		public int RowLimit { get { return _rowLimit; } set { SetField(ref _rowLimit, value); } }
 
 		/// <summary>
 		/// Get/sets number of rows which will start aggregation.
 		/// </summary>
-		public int RowWarnLimit { get; set; }
+		public int RowWarnLimit { get { return _rowWarnLimit; } set { SetField(ref _rowWarnLimit, value); } }
 
 		/// <summary>
 		/// get/sets bound checkbox.  True enables.
