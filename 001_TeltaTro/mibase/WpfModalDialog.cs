@@ -43,7 +43,8 @@ namespace TeltaTro.MelsaNex.Base
         }
 
         /// <summary>
-        /// Shows the dialog modally over a native owner window and returns its DialogResult.
+        /// Shows the dialog modally over a native owner window and returns its DialogResult. It is
+        /// centred on the owner when asked; otherwise the location that the dialog set stays.
         /// </summary>
         public bool? ShowModalDialog(IntPtr owner, bool centerOnOwner)
         {
@@ -51,7 +52,10 @@ namespace TeltaTro.MelsaNex.Base
             {
                 new WindowInteropHelper(this).Owner = owner;
             }
-            WindowStartupLocation = centerOnOwner ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen;
+            if (centerOnOwner)
+            {
+                WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            }
             return ShowDialog();
         }
     }

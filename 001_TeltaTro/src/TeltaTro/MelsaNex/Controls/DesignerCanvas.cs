@@ -257,7 +257,7 @@ namespace TeltaTro.MelsaNex.Controls
 
     private static double CalculateInverseScaleLt100(double scale)
     {
-      if ( WpfHelper.PixelsEqual( scale, 0 ) || WpfHelper.PixelsEqual( scale, 1 ) )
+      if ( WpfHelper.DoublesEqual( scale, 0 ) || WpfHelper.DoublesEqual( scale, 1 ) )
       {
         scale = 1;
       }
