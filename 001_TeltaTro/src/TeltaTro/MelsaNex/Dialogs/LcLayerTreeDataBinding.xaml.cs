@@ -2073,12 +2073,12 @@ namespace TeltaTro.MelsaNex.Dialogs
                     // cannot re-order an item inside overrides unless its below a map or layer
                     // if item is NULL or not a layer def (type == map) or the destination
                     // is not an override type, then we allow the move
-                    if (nextTvi == null || nextTvi.Tag is MapDefinition)
+                    if (nextTvi == null || nextTvi.Tag is LayersItemMapVM)
                     {
                         return true;
                     }
 
-                    LayerDefinition ld = nextTvi.Tag as LayerDefinition;
+                    LayerDefinition ld = (nextTvi.Tag as LayersItemLayerVM)?.LayerDefinition;
                     if (ld == null || ld.Type == LayerType.StyleOverride || ld.Type == LayerType.LabelOverride)
                     {
                         return false;
