@@ -2,7 +2,9 @@ using System;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using TeltaTro.MelsaNex.Controls;
 
 namespace TeltaTro.MelsaNex.Dialogs
 {
@@ -19,7 +21,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 
         /// <summary>
         /// The panel that holds the tree. Setting it also keeps the type nodes' visibility up to
-        /// date as tables are opened and closed.
+        /// date as tables are opened and closed, and the search applied to rows made later.
         /// </summary>
         public TlvControl TlvParent
         {
@@ -30,7 +32,9 @@ namespace TeltaTro.MelsaNex.Dialogs
                 foreach (TreeViewItem typeItem in Items)
                 {
                     ((INotifyCollectionChanged)typeItem.Items).CollectionChanged += (sender, e) => UpdateTableTypesVisibility();
+                    typeItem.ItemContainerGenerator.StatusChanged += ItemContainerGenerator_StatusChanged;
                 }
+                value.TableListView.ItemContainerGenerator.StatusChanged += ItemContainerGenerator_StatusChanged;
                 UpdateTableTypesVisibility();
             }
         }
@@ -81,6 +85,14 @@ namespace TeltaTro.MelsaNex.Dialogs
             }
         }
 
+        private void ItemContainerGenerator_StatusChanged(object sender, EventArgs e)
+        {
+            if (((ItemContainerGenerator)sender).Status == GeneratorStatus.ContainersGenerated)
+            {
+                UpdateTableTypesVisibility();
+            }
+        }
+
         internal static bool MatchesSearch(TlvTableDefinition tableDef, string searchText)
         {
             return string.IsNullOrEmpty(searchText) || (tableDef.Name != null && tableDef.Name.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0);
@@ -105,11 +117,17 @@ namespace TeltaTro.MelsaNex.Dialogs
         }
 
         /// <summary>
-        /// The context menu opens only when something is selected.
+        /// A right-click on a table row selects it first (a TreeView does not select on a
+        /// right-click). The context menu opens only when something is selected.
         /// </summary>
         protected override void OnMouseRightButtonUp(MouseButtonEventArgs e)
         {
             base.OnMouseRightButtonUp(e);
+            TreeViewItem row = MiVisualTreeHelper.FindParent<TreeViewItem>(e.OriginalSource as DependencyObject);
+            if (row?.DataContext is TlvTableDefinition)
+            {
+                row.IsSelected = true;
+            }
             if (tlvSelectedItems.SelectionType != enSelectionType.NO_SELECTION)
             {
                 _tlvParent.TlvController.ShowContextMenus(new Point(0, 0));
