@@ -24,6 +24,8 @@ namespace TeltaTro.Tests.Model
         {
             // The host hands the layer control a map; the dialog edits it and the host asks Dirty.
             var map = new MapDefinition(Map, 3);
+            map.Title.Value = "Before any reset";
+            Assert.True(map.Dirty);
             map.Reset();
             Assert.False(map.Dirty);
 

@@ -40,6 +40,7 @@ namespace TeltaTro.MelsaNex.Collections
         public PropertyContainer()
         {
             _propertyList = new PropertyCollection<IObservable>();
+            SubscribeDirtyChanged(true);
         }
 
         /// <summary>
@@ -127,6 +128,10 @@ namespace TeltaTro.MelsaNex.Collections
         protected void Add(TeltaTro.MelsaNex.Dialogs.IObservable observableItem)
         {
             _propertyList.Add(observableItem);
+            if (_subscribed)
+            {
+                observableItem.DirtyChanged += new EventHandler(property_DirtyChanged);
+            }
             // An item that is already dirty makes the container dirty at once. Adding a clean item
             // never clears Dirty.
             if (observableItem.Dirty)
