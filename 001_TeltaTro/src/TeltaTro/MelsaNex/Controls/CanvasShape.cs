@@ -330,9 +330,10 @@ namespace TeltaTro.MelsaNex.Controls
                 double x0 = MousePoint1.X;
                 double y0 = MousePoint1.Y;
                 // The far corner comes from the current Width and Height, which already include
-                // the stroke.
-                double x1 = x0 + Width;
-                double y1 = y0 + Height;
+                // the stroke, so the stroke is taken off before it is added back.
+                double thickness = LargestThickness;
+                double x1 = x0 + Math.Max(Width - thickness, 0);
+                double y1 = y0 + Math.Max(Height - thickness, 0);
 
                 UpdateBoundsWithStrokeThickness(x0, y0, x1, y1);
                 InitShapeMins();
