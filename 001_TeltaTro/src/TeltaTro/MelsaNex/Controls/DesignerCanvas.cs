@@ -1905,7 +1905,7 @@ namespace TeltaTro.MelsaNex.Controls
           e.Handled = true;
         }
       }
-      catch ( ApplicationException )
+      catch ( Exception )
       {
         // We just eat any exception when dropping.
         // ReSharper disable once EmptyGeneralCatchClause
