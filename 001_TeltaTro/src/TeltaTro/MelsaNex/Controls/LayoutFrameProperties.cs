@@ -836,7 +836,7 @@ namespace TeltaTro.MelsaNex.Controls
             _width = prop.Width;
             _workspaceVersion = prop.WorkspaceVersion;
             _zIndex = prop.ZIndex;
-            _metadata = prop.Metadata;
+            _metadata = new Dictionary<string, string>(prop.Metadata, prop.Metadata.Comparer);
         }
 
         /// <summary>
