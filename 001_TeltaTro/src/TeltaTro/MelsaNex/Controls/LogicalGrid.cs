@@ -94,17 +94,17 @@ namespace TeltaTro.MelsaNex.Controls
         }
 
         /// <summary>
-        /// The input is offset by Origin and clipped before being multiplied, so it is treated as a
-        /// client coordinate rather than a tile index.
+        /// The input is a tile index; it is multiplied by the increment and then offset by Origin
+        /// to give a client coordinate.
         /// </summary>
         public double TileXToClient(double x)
         {
-            return ClipX(x) * _increment;
+            return (x * _increment) + Origin.X;
         }
 
         public double TileYToClient(double y)
         {
-            return ClipY(y) * _increment;
+            return (y * _increment) + Origin.Y;
         }
 
         public void SnapToGrid(ref double x, ref double y)
