@@ -270,6 +270,10 @@ namespace TeltaTro.MelsaNex.Controls
                     {
                         ToColumn = String.Empty;
                     }
+                    else
+                    {
+                        ToColumn = ToColumnLocalized;
+                    }
                     break;
                 case 1:
                     RangeFrom = parts[0];
