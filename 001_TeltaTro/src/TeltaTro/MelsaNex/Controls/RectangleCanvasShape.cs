@@ -61,14 +61,14 @@ namespace TeltaTro.MelsaNex.Controls
         public static Rectangle CreateNewRectangleShape(WpfBrush wpfBrush, WpfPen wpfPen, double strokeThickness, double width, double height)
         {
             // The stroke brush, dashes and cap are all taken from the first pen pass.
-            Pen mediaPen = wpfPen.WpfPenPasses[0].Pen;
+            Pen mediaPen = wpfPen?.WpfPenPasses[0].Pen;
             return new Rectangle()
             {
-                Fill = wpfBrush.SystemBrush,
+                Fill = wpfBrush?.SystemBrush,
                 StrokeThickness = strokeThickness,
-                Stroke = mediaPen.Brush,
-                StrokeDashArray = mediaPen.DashStyle.Dashes,
-                StrokeDashCap = mediaPen.DashCap,
+                Stroke = mediaPen?.Brush,
+                StrokeDashArray = mediaPen?.DashStyle.Dashes ?? new DoubleCollection(),
+                StrokeDashCap = mediaPen?.DashCap ?? PenLineCap.Flat,
                 Width = width,
                 Height = height
             };
