@@ -39,9 +39,9 @@ namespace TeltaTro.MelsaNex.Controls
 
 				var horizontal = values[0].ToString();
 				var vertical = values[1].ToString();
-				// Parsed from its string form with the binding culture, so any numeric type, or a
+				// Converted with the binding culture, so any numeric type, or a
 				// numeric string, is accepted.
-				double angle = double.Parse(values[2].ToString(), culture);
+				double angle = System.Convert.ToDouble(values[2], culture);
 
 				bool isVerticalEdge = horizontal == "Center" && vertical == "Top" || horizontal == "Center" &&
 											vertical == "Bottom";
