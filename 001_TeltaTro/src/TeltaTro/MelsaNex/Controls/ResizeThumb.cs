@@ -254,6 +254,27 @@ namespace TeltaTro.MelsaNex.Controls
 					if (selectedDesignerItem.AspectRatio != null)
 					{
 						CheckAspectRatio(ref deltaHorizontal, ref deltaVertical, selectedDesignerItem.AspectRatio.Value, doSnap);
+						if (deltaHorizontal != null && deltaVertical != null)
+						{
+							// Keep the derived pair inside the edge and minimum-size limits, scaled together.
+							double ratio = selectedDesignerItem.AspectRatio.Value;
+							double limitedHorizontal = Math.Min(deltaHorizontal.Value, Math.Min(minDeltaHorizontal, minDeltaVertical / ratio));
+							if (HorizontalAlignment == HorizontalAlignment.Left)
+							{
+								limitedHorizontal = Math.Max(limitedHorizontal, -minLeft);
+							}
+
+							if (VerticalAlignment == VerticalAlignment.Top)
+							{
+								limitedHorizontal = Math.Max(limitedHorizontal, -minTop / ratio);
+							}
+
+							if (limitedHorizontal != deltaHorizontal.Value)
+							{
+								deltaHorizontal = limitedHorizontal;
+								deltaVertical = limitedHorizontal * ratio;
+							}
+						}
 					}
 
 					switch (VerticalAlignment)
