@@ -125,6 +125,11 @@ namespace TeltaTro.MelsaNex.Controls
                 // FNV-1a offset basis and prime; unchecked lets the multiplications wrap instead
                 // of throwing.
                 int hash = (int)2166136261;
+                if (PenPattern == PatHollow)
+                {
+                    return (hash * 16777619) ^ PenPattern.GetHashCode();
+                }
+
                 hash = (hash * 16777619) ^ PenWidth.GetHashCode();
                 hash = (hash * 16777619) ^ PenPattern.GetHashCode();
                 hash = (hash * 16777619) ^ PenColor.GetHashCode();
@@ -153,9 +158,8 @@ namespace TeltaTro.MelsaNex.Controls
         }
 
         /// <summary>
-        /// Hollow pens equal one another whatever their width and colour, which GetHashCode does
-        /// not reflect, so hollow pens that compare equal can hash differently; a null argument
-        /// returns false.
+        /// Hollow pens equal one another whatever their width and colour, and GetHashCode ignores
+        /// width and colour for them too; a null argument returns false.
         /// </summary>
         public bool Equals(WpfPen wpfPen)
         {
