@@ -37,9 +37,9 @@ namespace TeltaTro.MelsaNex.Controls
                     {
                         case GeometryDrawing geometryDrawing:
                         {
-                            // Any filled child gets the user color whether or not IsUserColor is
-                            // set; only the pen stroke checks that flag.
-                            if (geometryDrawing.Brush != null)
+                            // Filled children and pen strokes get the user color only when
+                            // IsUserColor is set.
+                            if (inputDecoration.IsUserColor && geometryDrawing.Brush != null)
                                 geometryDrawing.Brush = new SolidColorBrush(userColor);
                             if (geometryDrawing.Pen != null)
                             {
