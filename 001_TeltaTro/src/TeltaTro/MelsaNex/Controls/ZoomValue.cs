@@ -24,6 +24,7 @@ namespace TeltaTro.MelsaNex.Controls
 
         _zoomLevel = value;
         OnPropertyChanged();
+        OnPropertyChanged(nameof(ZoomLevelText));
       }
     }
 
