@@ -24,6 +24,7 @@ namespace TeltaTro.MelsaNex.Dialogs
             {
                 this._columnType = value;
                 this.NotifyPropertyChanged("ColumnType");
+                this.NotifyPropertyChanged("DisplayName");
             }
         }
 
