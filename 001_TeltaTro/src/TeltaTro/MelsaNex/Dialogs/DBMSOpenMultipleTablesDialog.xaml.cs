@@ -187,7 +187,9 @@ namespace TeltaTro.MelsaNex.Dialogs
                 // only option for schema, so select
                 dpSchema.Visibility = Visibility.Visible;
                 cbOwners.IsEnabled = false;
+                noSchemaFlag = true;
                 cbOwners.SelectedIndex = 0;
+                noSchemaFlag = false;
             }
             else
             {
@@ -209,7 +211,9 @@ namespace TeltaTro.MelsaNex.Dialogs
                 // used.
                 if (cbOwners.SelectedIndex == -1)
                 {
+                    noSchemaFlag = true;
                     cbOwners.SelectedIndex = 0;
+                    noSchemaFlag = false;
                 }
             }
 
@@ -443,7 +447,7 @@ namespace TeltaTro.MelsaNex.Dialogs
         {
             // Return total number of checked tables
             int available = 0;
-            foreach (ListItem item in lvTables.Items)
+            foreach (ListItem item in lvTables.Items.SourceCollection)
             {
                 if (item.IsPicked)
                     available++;
@@ -455,7 +459,7 @@ namespace TeltaTro.MelsaNex.Dialogs
         {
             // Return total number of customized tables
             int available = 0;
-            foreach (ListItem item in lvTables.Items)
+            foreach (ListItem item in lvTables.Items.SourceCollection)
             {
                 if (item.IsCustomized)
                     available++;
@@ -482,7 +486,7 @@ namespace TeltaTro.MelsaNex.Dialogs
             bool warnLargeTable = chkBoxWarning.IsChecked.HasValue && chkBoxWarning.IsChecked.Value;
             bool hasLargeTable = false;
             
-            foreach (ListItem item in lvTables.Items)
+            foreach (ListItem item in lvTables.Items.SourceCollection)
             {
                 if (item.IsPicked)
                 {
@@ -666,7 +670,8 @@ namespace TeltaTro.MelsaNex.Dialogs
 
             using (new WaitCursor())
             {
-                foreach (ListItem item in lvTables.Items)
+                // Hidden rows are opened too, in the list's TableName order.
+                foreach (ListItem item in lvTables.Items.SourceCollection.Cast<ListItem>().OrderBy(listItem => listItem.TableName))
                 {
                     DBMSTableDef def = null;
                     if (item.IsPicked)
@@ -803,7 +808,7 @@ namespace TeltaTro.MelsaNex.Dialogs
             {
                 List<String> pickedTable = new List<String>();
 
-                foreach (ListItem item in lvTables.Items)
+                foreach (ListItem item in lvTables.Items.SourceCollection)
                 {
                     if (item.IsPicked)
                     {
@@ -831,7 +836,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                     UpdateTableListView(Schema);
 
                     // pick across sessions + update tooltip, customized
-                    foreach (ListItem item in lvTables.Items)
+                    foreach (ListItem item in lvTables.Items.SourceCollection)
                     {
                         if (pickedTable.Contains(item.TableName))
                         {
@@ -922,7 +927,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 
             //set red font if customized but not checked
             bool notChecked = false;
-            foreach (ListItem item in lvTables.Items)
+            foreach (ListItem item in lvTables.Items.SourceCollection)
             {
                 if (item.IsCustomized && !item.IsPicked)
                     notChecked = true;
@@ -1042,8 +1047,8 @@ namespace TeltaTro.MelsaNex.Dialogs
         }
 
         /// <summary>
-        /// Styling a table also picks it. A new definition here holds only the file, name, owner
-        /// and style, and every other field stays null so it is filled in at open time.
+        /// Styling a table also picks it. A new definition here holds the file, name, owner, style,
+        /// table metadata and map/selection limits, and other unset fields are filled in at open time.
         /// </summary>
         private void addCustomStyleToTable(ListItem item, DBMSTableDef table, String style)
         {
@@ -1067,6 +1072,17 @@ namespace TeltaTro.MelsaNex.Dialogs
                 table.TableName = item.TableName;
                 table.OwnerName = Schema;
                 table.Style = style;
+                table.LimitToMapper = (chkBoxLimitUsingCurrentMap.IsChecked.GetValueOrDefault(false)) && (chkBoxLimitUsingCurrentMap.IsEnabled);
+                table.LimitToSelection = (chkBoxLimitToSelection.IsChecked.GetValueOrDefault(false)) && (chkBoxLimitToSelection.IsEnabled);
+                table.RowCount = item.RowCount;
+                table.InMapCatalog = item.IsInMapCatalog;
+                table.IsGeography = item.IsGeography;
+                table.SpatialType = item.SpatialType;
+                table.Srid = item.Srid;
+                table.CoordSysName = item.CoordSysName;
+                table.XColumnName = item.XColumnName;
+                table.YColumnName = item.YColumnName;
+                table.GeometryTypes = item.GeometryTypes;
                 
                 customizedTables.Add(table.TableName, table);
                                     
@@ -1484,7 +1500,7 @@ namespace TeltaTro.MelsaNex.Dialogs
         {
             bool checkedCount = false;
 
-            foreach (ListItem item in lvTables.Items)
+            foreach (ListItem item in lvTables.Items.SourceCollection)
             {
                 if (item.IsPicked)
                 {
