@@ -467,7 +467,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 {
                     listLabels.UnselectAll();
                     ele.IsSelected = true;
-                    listLabels.SelectedItem = ele;
+                    listLabels.SelectedItem = _lrPendingClick;
                     _lrMostRecentClick = _lrPendingClick;
                     ele.Focus();
                     _lrPendingClick = null;
