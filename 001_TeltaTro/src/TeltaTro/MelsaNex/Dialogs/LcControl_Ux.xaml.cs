@@ -1,4 +1,5 @@
 using mibase;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -38,6 +39,11 @@ namespace TeltaTro.MelsaNex.Dialogs
         private static bool _isMoveUpEnabled;
         private static bool _isMoveDownEnabled;
         private static bool _isRemoveLayerEnabled;
+
+        /// <summary>
+        /// Instances whose IsActive is currently true; an instance leaves it while unloaded.
+        /// </summary>
+        private static readonly HashSet<LcControl_Ux> _activeViews = new HashSet<LcControl_Ux>();
 
         #endregion
 
@@ -83,6 +89,15 @@ namespace TeltaTro.MelsaNex.Dialogs
             // Selection-dependent buttons start disabled. Map options, automatic redraw, help and
             // list options are left enabled.
             DisableButtons();
+
+            // An unloaded view no longer counts as active; Loaded counts it again.
+            Unloaded += (sender, e) =>
+            {
+                if (_activeViews.Remove(this))
+                {
+                    IsAnyLcViewActive = _activeViews.Count > 0;
+                }
+            };
         }
 
         /// <summary>
@@ -142,9 +157,16 @@ namespace TeltaTro.MelsaNex.Dialogs
             }
 
             var active = (bool)e.NewValue;
-            // This holds the last value set by any instance. Deactivating any view clears it, even
-            // if another view is still active.
-            IsAnyLcViewActive = active;
+            // This is true while at least one instance is active, whatever order views change in.
+            if (active)
+            {
+                _activeViews.Add(control);
+            }
+            else
+            {
+                _activeViews.Remove(control);
+            }
+            IsAnyLcViewActive = _activeViews.Count > 0;
 
             if (LcLayerTreeConfig.UseDataBinding)
             {
@@ -620,6 +642,11 @@ namespace TeltaTro.MelsaNex.Dialogs
                 // Collapsed, unlike the Hidden used by the visibility properties, frees the
                 // button's space in the toolbar.
                 buttonDisplayOptions.Visibility = System.Windows.Visibility.Collapsed;
+            }
+
+            if (IsActive && _activeViews.Add(this))
+            {
+                IsAnyLcViewActive = true;
             }
         }
 
