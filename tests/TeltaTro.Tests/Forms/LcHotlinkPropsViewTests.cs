@@ -40,6 +40,21 @@ namespace TeltaTro.Tests.Forms
         }
 
         [Fact]
+        public void AliasComboLeftWithNoEntryKeepsTheDefinitions()
+        {
+            var controller = new StubLcHotlinkPropsController();
+            LcHotlinkPropsInfo info = controller.GetHotlinkInfo();
+            string alias = info.Definitions[0].Alias.Value;
+            using (var view = new LcHotlinkPropsView(controller))
+            {
+                view.Show();
+
+                Find<ComboBox>(view, "cboHLAliasExpr").SelectedIndex = -1;
+            }
+            Assert.Equal(alias, info.Definitions[0].Alias.Value);
+        }
+
+        [Fact]
         public void RemoveWithNothingSelectedChangesNothing()
         {
             var controller = new StubLcHotlinkPropsController();

@@ -934,7 +934,7 @@ namespace TeltaTro.MelsaNex.Dialogs
             int indx = 0;
             int theItemIndex = 0;
 
-            if (lvHLGrid.Items.Count > 0)
+            if ((lvHLGrid.Items.Count > 0) && (txtValue != null))
             {
                 ListView.SelectedListViewItemCollection selectedItems = lvHLGrid.SelectedItems;
 
