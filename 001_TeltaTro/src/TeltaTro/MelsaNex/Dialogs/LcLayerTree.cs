@@ -307,6 +307,7 @@ namespace TeltaTro.MelsaNex.Dialogs {
             m_mnEditing = null;
             m_gnEditing = null;
             m_lnEditing = null;
+            m_tnEditing = null;
             m_tviShiftClickRoot = null;
 
             // Clearing and rebuilding fires Collapsed events on old and new items. This flag stops
@@ -763,6 +764,7 @@ namespace TeltaTro.MelsaNex.Dialogs {
             m_mnEditing = null;
             m_gnEditing = null;
             m_lnEditing = null;
+            m_tnEditing = null;
 
             // In CollapseInactiveMaps, the new map becomes active and the others collapse, so a
             // selection in them would be hidden. That is why it is cleared.
@@ -1287,7 +1289,7 @@ namespace TeltaTro.MelsaNex.Dialogs {
         }
 
         /// <summary>
-        /// Only one layer is editable at a time. Every leaf layer in that map is unchecked, except
+        /// Only one layer is editable at a time. Every layer in that map is unchecked, except
         /// the clicked one, which is checked only if editing is enabled and allowed. It is also
         /// made visible.
         /// </summary>
@@ -2299,7 +2301,9 @@ namespace TeltaTro.MelsaNex.Dialogs {
                         ln.SetEditableChecked(lDef.Editable.Value);
                         ln.SetSelectableChecked(lDef.Selectable.Value);
                         ln.SetAutolabelChecked(lDef.Autolabel.Value);
-                        ln.IsZoomLabelHidden = lDef.LabelProps.ZoomLabelHidden.Value;
+                        if (lDef.LabelProps != null) {
+                            ln.IsZoomLabelHidden = lDef.LabelProps.ZoomLabelHidden.Value;
+                        }
 
                         RefreshItemOverrides(tvi);
                     }
@@ -2457,10 +2461,10 @@ namespace TeltaTro.MelsaNex.Dialogs {
             if (ldef != null) {
                 if (ldef.Type == LayerType.Display || ldef.Type == LayerType.Gridline) {
                     bool bRefresh = false;
-                    if (ldef.StyleOverrides.Count + ldef.LabelOverrides.Count != tvi.Items.Count) {
+                    if ((ldef.StyleOverrides?.Count ?? 0) + (ldef.LabelOverrides?.Count ?? 0) != tvi.Items.Count) {
                         bRefresh = true;
                     } else {
-                        for (int i = 0; i < ldef.LabelOverrides.Count; i++) {
+                        for (int i = 0; i < (ldef.LabelOverrides?.Count ?? 0); i++) {
                             LayerDefinition ldefSub = ldef.LabelOverrides[i];
                             TreeViewItem tviSub = tvi.Items[i] as TreeViewItem;
                             if (tviSub != null) {
@@ -2471,8 +2475,8 @@ namespace TeltaTro.MelsaNex.Dialogs {
                             }
                         }
 
-                        Int32 Cnt = ldef.LabelOverrides.Count;
-                        for (int i = 0; i < ldef.StyleOverrides.Count; i++) {
+                        Int32 Cnt = ldef.LabelOverrides?.Count ?? 0;
+                        for (int i = 0; i < (ldef.StyleOverrides?.Count ?? 0); i++) {
                             LayerDefinition ldefSub = ldef.StyleOverrides[i];
                             TreeViewItem tviSub = tvi.Items[i + Cnt] as TreeViewItem;
                             if (tviSub != null) {
@@ -2501,14 +2505,14 @@ namespace TeltaTro.MelsaNex.Dialogs {
                         LcView.LcController.ShowSelectionCount(-1);
 
                         // Create the list items:
-                        foreach (LayerDefinition ldefSub in ldef.LabelOverrides) {
+                        foreach (LayerDefinition ldefSub in ldef.LabelOverrides ?? Enumerable.Empty<LayerDefinition>()) {
                             TreeViewItem tviSub = CreateTreeViewItem(ldefSub, false);
                             ZoomLayeredNode zln = GetLayerNode(ldefSub);
                             zln.LcView = LcView;
                             tviSub.Header = zln;
                             tvi.Items.Add(tviSub);
                         }
-                        foreach (LayerDefinition ldefSub in ldef.StyleOverrides) {
+                        foreach (LayerDefinition ldefSub in ldef.StyleOverrides ?? Enumerable.Empty<LayerDefinition>()) {
                             TreeViewItem tviSub = CreateTreeViewItem(ldefSub, false);
                             ZoomLayeredNode zln = GetLayerNode(ldefSub);
                             zln.LcView = LcView;
@@ -2600,16 +2604,16 @@ namespace TeltaTro.MelsaNex.Dialogs {
             foreach (TreeViewItem tvi in items) {
                 if (tvi.HasItems) {
                     ProcessItemsForNewEditableState(tvi.Items, bEditable, layerClicked);
-                } else {
-                    LayerNode ln = tvi.Header as LayerNode;
+                }
 
-                    if (ln != null) {
-                        if (bEditable && (tvi.Tag == layerClicked) && (tvi.Tag is LayerDefinition) && ((LayerDefinition)(tvi.Tag)).AllowEditing) {
-                            ln.SetEditableChecked(true);
-                            ln.SetVisibleChecked(true);
-                        } else {
-                            ln.SetEditableChecked(false);
-                        }
+                LayerNode ln = tvi.Header as LayerNode;
+
+                if (ln != null) {
+                    if (bEditable && (tvi.Tag == layerClicked) && (tvi.Tag is LayerDefinition) && ((LayerDefinition)(tvi.Tag)).AllowEditing) {
+                        ln.SetEditableChecked(true);
+                        ln.SetVisibleChecked(true);
+                    } else {
+                        ln.SetEditableChecked(false);
                     }
                 }
             }
@@ -2675,6 +2679,11 @@ namespace TeltaTro.MelsaNex.Dialogs {
             if (m_lnEditing != null) {
                 m_lnEditing.EndEdit();
                 m_lnEditing = null;
+            }
+
+            if (m_tnEditing != null) {
+                m_tnEditing.EndEdit();
+                m_tnEditing = null;
             }
         }
 
