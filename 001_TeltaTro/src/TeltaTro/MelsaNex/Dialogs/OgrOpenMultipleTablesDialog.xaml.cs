@@ -549,6 +549,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 TabFile = Path.Combine(FolderName, item.TableName.Trim('/').Replace('/', '_') + ".tab"),
                 TableName = item.TableName,
                 Style = style,
+                TableCsys = item.TableCsys,
                 DriverName = item.DriverName,
                 ReadOnly = CbReadOnly.IsChecked,
                 Cache = CbCache.IsChecked,
@@ -589,7 +590,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 {
                     tableDef = new OgrTableDef(item.DatasetPath)
                     {
-                        TabFile = Path.Combine(FolderName, tableName.Replace('/', '_') + ".tab"),
+                        TabFile = Path.Combine(FolderName, tableName.Trim('/').Replace('/', '_') + ".tab"),
                         TableName = tableName,
                         DriverName = item.DriverName,
                         DriverOpenOptions = item.DriverOpenOptions,
