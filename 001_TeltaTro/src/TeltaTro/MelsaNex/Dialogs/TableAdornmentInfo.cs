@@ -125,8 +125,10 @@ namespace TeltaTro.MelsaNex.Dialogs
             BackgroundOriginalToolSetting.Dispose();
             BackgroundToolSetting = (ToolSettingsWrapper)tableAdornmentInfo.BackgroundToolSetting.Clone();
             BackgroundOriginalToolSetting = (ToolSettingsWrapper)tableAdornmentInfo.BackgroundOriginalToolSetting.Clone();
-            // A null BackgroundRegionSwatch on the source throws here.
-            BackgroundRegionSwatch = (Bitmap)tableAdornmentInfo.BackgroundRegionSwatch.Clone();
+            // A null BackgroundRegionSwatch on the source leaves this one null.
+            BackgroundRegionSwatch = tableAdornmentInfo.BackgroundRegionSwatch != null
+                ? (Bitmap)tableAdornmentInfo.BackgroundRegionSwatch.Clone()
+                : null;
         }
 
         protected void CheckDispose()
