@@ -65,6 +65,7 @@ namespace TeltaTro.Tests.Core
             Assert.True(prefs.WritePref("Display\\Zoom", null));
             Assert.Null(prefs.ReadPref("Display\\Zoom"));
             Assert.NotNull(XDocument.Load(_file).Root.Element("Display"));
+            Assert.Null(XDocument.Load(_file).Root.Element("Display").Element("Zoom"));
         }
 
         [Fact]

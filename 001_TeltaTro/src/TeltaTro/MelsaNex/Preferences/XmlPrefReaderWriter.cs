@@ -209,6 +209,7 @@ namespace TeltaTro.MelsaNex.Preferences
         catch (Exception)
         {
         }
+        this.EndRead();
       }
       return result;
     }
