@@ -76,6 +76,7 @@ namespace TeltaTro.Tests.Dialogs
         {
             var controller = Projected();
             var vm = new GridlinePropertiesViewModel(controller);
+            Assert.Equal(new[] { "1000", "500" }, new[] { vm.HorizontalSpacingAsString, vm.VerticalSpacingAsString });
 
             vm.HorizontalSpacingAsString = "250";
             vm.VerticalSpacingAsString = "125.5";

@@ -148,6 +148,11 @@ namespace TeltaTro.MelsaNex.ViewModels
 				// Splits the 10 set above into 10 degrees, 0 minutes, 0 seconds.
 				UpdateLatLongSpacing();
 			}
+			else
+			{
+				HorizontalSpacing	= ctrHorizontal;
+				VerticalSpacing		= ctrVertical;
+			}
 
 			//Set initial values for Minimum Spacing fields and on screen units
 			HorizontalMinSpacing		= 0.25;
@@ -170,10 +175,10 @@ namespace TeltaTro.MelsaNex.ViewModels
 			HorizontalMinSpacingUnits	= UnitList.Find(x => x.UnitType == PaperUnits.Millimeters);
 			VerticalMinSpacingUnits		= UnitList.Find(x => x.UnitType == PaperUnits.Millimeters);
 
-			// Two points converted to the preferred unit and rounded to a whole number. In
-			// millimeters 2 pt is about 0.71, stored as 1.
-			HorizontalAutoSpacing		= Math.Round(UnitConversion.ConvertUnits(2, PaperUnits.Points, HorizontalAutoSpacingPaperUnits.UnitType));
-			VerticalAutoSpacing			= Math.Round(UnitConversion.ConvertUnits(2, PaperUnits.Points, VerticalAutoSpacingPaperUnits.UnitType));
+			// Two points converted to the preferred unit and rounded to a whole number, but never
+			// below the auto spacing minimum. In millimeters 2 pt is about 0.71, stored as 1.
+			HorizontalAutoSpacing		= Math.Max(AutoSpacingMin, Math.Round(UnitConversion.ConvertUnits(2, PaperUnits.Points, HorizontalAutoSpacingPaperUnits.UnitType)));
+			VerticalAutoSpacing			= Math.Max(AutoSpacingMin, Math.Round(UnitConversion.ConvertUnits(2, PaperUnits.Points, VerticalAutoSpacingPaperUnits.UnitType)));
 		}
 
 		//Existing Gridline Constructor
