@@ -73,7 +73,7 @@ namespace TeltaTro.MelsaNex.MiWFS
                 ci.NumberFormat.NumberDecimalSeparator = new string(Constants.decimalPoint, 1);
                 ci.NumberFormat.NumberGroupSeparator = "M";
 
-                string[] positions = srsName.Split(Constants.spaceChar);
+                string[] positions = srsName.Split(new char[] { Constants.spaceChar, '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
                 // Flip swaps which of the first two space-separated values becomes X. For example
                 // "52.1 4.3" gives X=4.3 and Y=52.1 when Flip is set.
@@ -133,10 +133,9 @@ namespace TeltaTro.MelsaNex.MiWFS
 				}
 
 				string srsName = xmlReader.ReadElementString("coordinates", GmlConstants.Gml);
-                // The string is split on every tuple separator, with empty entries kept. A leading
-                // or trailing separator therefore yields an empty tuple, and parsing that tuple
-                // throws.
-                string[] tuples = srsName.Split(tupleSeparator);
+                // The string is split on the tuple separator and on line breaks and tabs, and empty
+                // entries are dropped, so runs of spaces and line breaks between tuples are allowed.
+                string[] tuples = srsName.Split(new char[] { tupleSeparator, '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
                 // Use a fixed number format to always parse numbers independently of the regional settings of the machine.
                 CultureInfo ci = new CultureInfo("", false);
@@ -165,7 +164,7 @@ namespace TeltaTro.MelsaNex.MiWFS
 
 				string srsName = xmlReader.ReadElementString("posList", GmlConstants.Gml);
                 string trimmed = srsName.Trim(Constants.spaceChar);
-				string[] tuples = trimmed.Split(tupleSeparator);
+				string[] tuples = trimmed.Split(new char[] { tupleSeparator, '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
 				// The point count is the token count divided by srsDimension, rounded down; for
 				// example 7 tokens with dim 2 give 3 points. Each point takes only its first two
@@ -214,11 +213,16 @@ namespace TeltaTro.MelsaNex.MiWFS
                         {
                             dPoints.Add(ParseCoord(xmlReader));
                         }
+                        else
+                        {
+                            xmlReader.Skip();
+                        }
                     }
                     else // We have parsed more than we should, so simply skip anything else in the list
                     {
                         xmlReader.Skip();
                     }
+                    xmlReader.MoveToContent();
                 }
 
                 // When no pos or coord child is parsed, points stays null. Every caller checks for
@@ -780,6 +784,14 @@ namespace TeltaTro.MelsaNex.MiWFS
                     // of one ring end up together in one flat list.
                     ParseCurve(xmlReader, curveList, csys);
                 }
+                else if (xmlReader.IsStartElement(GmlConstants.LineString, GmlConstants.Gml))
+                {
+                    LineString curveSegment = ParseLineStringSegment(xmlReader, csys);
+                    if (curveSegment != null)
+                    {
+                        curveList.Add(curveSegment);
+                    }
+                }
 
                 if (!emptyTag)
                 {
@@ -914,9 +926,10 @@ namespace TeltaTro.MelsaNex.MiWFS
             xmlReader.MoveToContent();
             while (xmlReader.Depth > depth)
             {
-                // A boundary element is treated as interior only when it is gml:interior. Every
-                // other boundary element, such as exterior or outerBoundaryIs, counts as exterior.
-                bool isInterior = xmlReader.IsStartElement(GmlConstants.interior, GmlConstants.Gml);
+                // A boundary element is treated as interior only when it is gml:interior or
+                // gml:innerBoundaryIs. Every other boundary element, such as exterior or
+                // outerBoundaryIs, counts as exterior.
+                bool isInterior = xmlReader.IsStartElement(GmlConstants.interior, GmlConstants.Gml) || xmlReader.IsStartElement(GmlElements.InnerBoundaryIs, GmlConstants.Gml);
 
                 xmlReader.ReadStartElement();
                 xmlReader.MoveToContent();

@@ -65,6 +65,12 @@ namespace TeltaTro.Tests.Wfs
             + "<gml:curveMember><gml:LineString><gml:posList>1 1 2 2</gml:posList></gml:LineString></gml:curveMember></gml:CompositeCurve>", "MultiCurve[(0 0,1 1) (1 1,2 2)]")]
         [InlineData("<gml:Polygon><gml:exterior>" + Ring + "</gml:exterior><gml:interior>" + Hole + "</gml:interior></gml:Polygon>", "MultiPolygon[e(0 0,0 1,1 1,0 0) i(0.2 0.2,0.2 0.4,0.4 0.4,0.2 0.2)]")]
         [InlineData("<gml:MultiPolygon><gml:polygonMember><gml:Polygon><gml:outerBoundaryIs><gml:LinearRing><gml:coordinates>0,0 0,1 1,1 0,0</gml:coordinates></gml:LinearRing></gml:outerBoundaryIs></gml:Polygon></gml:polygonMember></gml:MultiPolygon>", "MultiPolygon[e(0 0,0 1,1 1,0 0)]")]
+        [InlineData("<gml:LineString><gml:posList>0 0\n   1 1 </gml:posList></gml:LineString>", "MultiCurve[(0 0,1 1)]")]
+        [InlineData("<gml:Point><gml:pos> 1  2\n</gml:pos></gml:Point>", "Point(1 2)")]
+        [InlineData("<gml:LineString><gml:coordinates>\n  0,0  1,1\n</gml:coordinates></gml:LineString>", "MultiCurve[(0 0,1 1)]")]
+        [InlineData("<gml:Polygon><gml:outerBoundaryIs><gml:LinearRing><gml:coordinates>0,0 0,1 1,1 0,0</gml:coordinates></gml:LinearRing></gml:outerBoundaryIs>"
+            + "<gml:innerBoundaryIs>" + Hole + "</gml:innerBoundaryIs></gml:Polygon>", "MultiPolygon[e(0 0,0 1,1 1,0 0) i(0.2 0.2,0.2 0.4,0.4 0.4,0.2 0.2)]")]
+        [InlineData("<gml:Polygon><gml:exterior><gml:Ring><gml:curveMember><gml:LineString><gml:posList>0 0 0 1 1 1 0 0</gml:posList></gml:LineString></gml:curveMember></gml:Ring></gml:exterior></gml:Polygon>", "MultiPolygon[e(0 0,0 1,1 1,0 0)]")]
         [InlineData("<gml:Surface><gml:patches><gml:PolygonPatch><gml:exterior>" + Ring + "</gml:exterior></gml:PolygonPatch></gml:patches></gml:Surface>", "MultiPolygon[e(0 0,0 1,1 1,0 0)]")]
         [InlineData("<gml:MultiSurface><gml:surfaceMember><gml:Polygon><gml:exterior>" + Ring + "</gml:exterior></gml:Polygon></gml:surfaceMember>"
             + "<gml:surfaceMember><gml:Polygon><gml:exterior>" + Hole + "</gml:exterior></gml:Polygon></gml:surfaceMember></gml:MultiSurface>", "MultiPolygon[e(0 0,0 1,1 1,0 0) e(0.2 0.2,0.2 0.4,0.4 0.4,0.2 0.2)]")]
