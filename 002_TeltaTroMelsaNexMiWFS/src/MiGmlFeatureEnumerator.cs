@@ -38,9 +38,8 @@ namespace TeltaTro.MelsaNex.MiWFS
                 _featureCollection.XmlReader.ReadStartElement("featureMembers", ns);
             }
 
-            // The flag is set on the first gml:featureMember and is never cleared. From then on
-            // every call reads an end element, which assumes each feature is wrapped in a
-            // featureMember.
+            // The flag is set by each call that enters a gml:featureMember, and that call then
+            // also reads the wrapper's end element.
             _isFeatureMember = false;
 
             SkipGeometry = false;
@@ -49,6 +48,7 @@ namespace TeltaTro.MelsaNex.MiWFS
         protected override Feature ParseFeature()
         {
             Feature feature = null;
+            _isFeatureMember = false;
             // Each feature may come wrapped in a gml:featureMember element that has to be entered
             // first.
             if (_featureCollection.XmlReader.IsStartElement("featureMember", "http://www.opengis.net/gml"))
@@ -75,7 +75,7 @@ namespace TeltaTro.MelsaNex.MiWFS
             {
                 // The element matches by its qualified name, or by local name together with the
                 // column namespace. && binds tighter than ||.
-                if (_featureCollection.XmlReader.Name == qname || _featureCollection.XmlReader.LocalName == qname && _featureCollection.XmlReader.NamespaceURI == ns)
+                if (_featureCollection.XmlReader.Name == qname || _featureCollection.XmlReader.LocalName == splits[splits.Length - 1] && _featureCollection.XmlReader.NamespaceURI == ns)
                 {
                     // The feature element stack 
                     Stack featureElemStack = new Stack();

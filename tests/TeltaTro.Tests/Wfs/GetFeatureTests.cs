@@ -79,6 +79,21 @@ namespace TeltaTro.Tests.Wfs
         }
 
         [Fact]
+        public void FeatureTypeMatchesByNamespaceUnderAnotherPrefix_AndTheEndStaysTheEnd()
+        {
+            File.WriteAllText(_file, Head.Replace("xmlns:c=", "xmlns:x=")
+                + "<gml:featureMember><x:Place><x:name>Harbour</x:name></x:Place></gml:featureMember>" + Tail);
+            using (IFeatureCollection collection = MiWfsClient.GetFeature(_file, "c:Place", Columns(new Column("name", MiDbType.String)), "http://example.org/c", new CoordSys(null)))
+            {
+                IFeatureEnumerator enumerator = collection.GetFeatureEnumerator();
+                Assert.True(enumerator.MoveNext());
+                Assert.Equal("Harbour", enumerator.Current["name"]);
+                Assert.False(enumerator.MoveNext());
+                Assert.False(enumerator.MoveNext());
+            }
+        }
+
+        [Fact]
         public void EmptyCollection_GivesNull()
         {
             File.WriteAllText(_file, "<wfs:FeatureCollection xmlns:wfs=\"http://www.opengis.net/wfs\"/>");
