@@ -92,7 +92,7 @@ namespace TeltaTro.MelsaNex.MiWFS
                     throw new ArgumentNullException("fileName");
                 }
 
-                stream = new FileStream(fileName, FileMode.Open);
+                stream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 reader = XmlReader.Create(stream);
 
                 _capabilities = XDocument.Load(reader);
