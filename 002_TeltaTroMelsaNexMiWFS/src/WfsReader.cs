@@ -53,7 +53,11 @@ namespace TeltaTro.MelsaNex.MiWFS
 
             // An empty FeatureCollection returns null rather than an empty collection.
             if (reader.IsEmptyElement) // featureCollection with no members
+            {
                 reader.Skip();
+                reader.Close();
+                fileStream.Close();
+            }
             else
             {
                 reader.ReadStartElement("FeatureCollection", namespaceUri);
