@@ -57,7 +57,7 @@ namespace TeltaTro.MelsaNex.Controls
         {
             var pen = wpfPen.WpfPenPasses[0].Pen;
             // Corners are always joined round, which polygons need and ellipses don't.
-            return new Polygon { Fill = wpfBrush.SystemBrush, StrokeThickness = strokeThickness, Stroke = pen.Brush, StrokeDashArray = pen.DashStyle.Dashes, StrokeDashCap = pen.DashCap, StrokeLineJoin = System.Windows.Media.PenLineJoin.Round };
+            return new Polygon { Fill = wpfBrush?.SystemBrush, StrokeThickness = strokeThickness, Stroke = pen.Brush, StrokeDashArray = pen.DashStyle.Dashes, StrokeDashCap = pen.DashCap, StrokeLineJoin = System.Windows.Media.PenLineJoin.Round };
         }
 
         public override void StartDrawing(Point actualPosition)

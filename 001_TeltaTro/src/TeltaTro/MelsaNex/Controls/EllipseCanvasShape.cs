@@ -47,7 +47,7 @@ namespace TeltaTro.MelsaNex.Controls
         {
             // Only the first pen pass is used, so the pen needs at least one pass.
             var pen = wpfPen.WpfPenPasses[0].Pen;
-            return new Ellipse { Fill = wpfBrush.SystemBrush, StrokeThickness = strokeThickness, Stroke = pen.Brush, StrokeDashArray = pen.DashStyle.Dashes, StrokeDashCap = pen.DashCap, Width = width, Height = height };
+            return new Ellipse { Fill = wpfBrush?.SystemBrush, StrokeThickness = strokeThickness, Stroke = pen.Brush, StrokeDashArray = pen.DashStyle.Dashes, StrokeDashCap = pen.DashCap, Width = width, Height = height };
         }
 
         public override CanvasShapeType Type => CanvasShapeType.Ellipse;

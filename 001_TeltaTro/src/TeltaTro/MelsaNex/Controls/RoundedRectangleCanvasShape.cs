@@ -61,7 +61,7 @@ namespace TeltaTro.MelsaNex.Controls
             Pen mediaPen = wpfPen.WpfPenPasses[0].Pen;
             return new Rectangle()
             {
-                Fill = wpfBrush.SystemBrush,
+                Fill = wpfBrush?.SystemBrush,
                 StrokeThickness = strokeThickness,
                 Stroke = mediaPen.Brush,
                 StrokeDashArray = mediaPen.DashStyle.Dashes,
