@@ -19,29 +19,29 @@ namespace TeltaTro.MelsaNex.Controls
         public DesignerItem TargetItem { get; set; }
 
         // Constructor to take event type
-        public DesignerCanvasEventArgs(DesignerCanvasEventType _type)
+        public DesignerCanvasEventArgs(DesignerCanvasEventType eventType)
         {
-            EventType = _type;
+            EventType = eventType;
         }
 
         // Constructor which Takes event type as well as selected Designer Item
-        public DesignerCanvasEventArgs(DesignerCanvasEventType _type, ObservableCollection<ISelectable> _selectedItems)
+        public DesignerCanvasEventArgs(DesignerCanvasEventType eventType, ObservableCollection<ISelectable> selectedItems)
         {
-            EventType = _type;
-            SelectedItems = _selectedItems;
+            EventType = eventType;
+            SelectedItems = selectedItems;
         }
 
         /// <summary>
         /// Event arguments for the frame changing event
         /// </summary>
         /// <param name="type">Frame change type, i.e. "Move"</param>
-        /// <param name="occ">A collection of selected designer items</param>
-        public DesignerCanvasEventArgs(DesignerCanvasPropertyChangingType type, ObservableCollection<ISelectable> occ)
+        /// <param name="selectedItems">A collection of selected designer items</param>
+        public DesignerCanvasEventArgs(DesignerCanvasPropertyChangingType type, ObservableCollection<ISelectable> selectedItems)
         {
             // These arguments always describe a property-changing event with the selected items.
             EventType          = DesignerCanvasEventType.DesignerCanvasItemPropertyChanging;
             PropertyChangingType = type;
-            SelectedItems      = occ;
+            SelectedItems      = selectedItems;
         }
 
         /// <summary>
