@@ -28,8 +28,8 @@ namespace TeltaTro.MelsaNex.Dialogs
 		/// <param name="controller">Optional controller</param>
 		public LargeTableMessageDialog(bool enableBounds, int win, IDBMSOpenMultipleTablesController controller)
 		{
-			// This is set before InitializeComponent. ShowCheckboxes must be settled before line
-			// 513 reads EnableBounds.
+			// This is set before InitializeComponent. ShowCheckboxes must be settled before the
+			// EnableBounds getter, which also reads it, is used.
 			EnableBounds = enableBounds;
 			_mapWin = win;
 			_controller = controller;
