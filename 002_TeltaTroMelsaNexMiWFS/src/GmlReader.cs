@@ -64,7 +64,7 @@ namespace TeltaTro.MelsaNex.MiWFS
             if (xmlReader.IsStartElement(GmlConstants.pos, GmlConstants.Gml))
             {
                 // Use a fixed number format to always parse numbers in US format independently of the regional settings of the machine.
-                string srsName = xmlReader.ReadElementString(GmlConstants.pos, GmlConstants.Gml);
+                string posText = xmlReader.ReadElementString(GmlConstants.pos, GmlConstants.Gml);
                 // An invariant culture copy is built, then its decimal separator is set from
                 // Constants.decimalPoint. The group separator is set to "M", a character that
                 // never appears in a number, so that a comma or dot in the text is not taken as
@@ -73,7 +73,7 @@ namespace TeltaTro.MelsaNex.MiWFS
                 ci.NumberFormat.NumberDecimalSeparator = new string(Constants.decimalPoint, 1);
                 ci.NumberFormat.NumberGroupSeparator = "M";
 
-                string[] positions = srsName.Split(new char[] { Constants.spaceChar, '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] positions = posText.Split(new char[] { Constants.spaceChar, '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
                 // Flip swaps which of the first two space-separated values becomes X. For example
                 // "52.1 4.3" gives X=4.3 and Y=52.1 when Flip is set.
@@ -132,10 +132,10 @@ namespace TeltaTro.MelsaNex.MiWFS
 					tupleSeparator = attribute[0];
 				}
 
-				string srsName = xmlReader.ReadElementString("coordinates", GmlConstants.Gml);
+				string coordinatesText = xmlReader.ReadElementString("coordinates", GmlConstants.Gml);
                 // The string is split on the tuple separator and on line breaks and tabs, and empty
                 // entries are dropped, so runs of spaces and line breaks between tuples are allowed.
-                string[] tuples = srsName.Split(new char[] { tupleSeparator, '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] tuples = coordinatesText.Split(new char[] { tupleSeparator, '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
                 // Use a fixed number format to always parse numbers independently of the regional settings of the machine.
                 CultureInfo ci = new CultureInfo("", false);
@@ -162,8 +162,8 @@ namespace TeltaTro.MelsaNex.MiWFS
                 int dim = !string.IsNullOrEmpty(strSrsDimension) ? System.Convert.ToInt32(strSrsDimension, 10) : 2;
 				const char tupleSeparator = Constants.spaceChar; 
 
-				string srsName = xmlReader.ReadElementString("posList", GmlConstants.Gml);
-                string trimmed = srsName.Trim(Constants.spaceChar);
+				string posListText = xmlReader.ReadElementString("posList", GmlConstants.Gml);
+                string trimmed = posListText.Trim(Constants.spaceChar);
 				string[] tuples = trimmed.Split(new char[] { tupleSeparator, '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
 				// The point count is the token count divided by srsDimension, rounded down; for
@@ -172,7 +172,7 @@ namespace TeltaTro.MelsaNex.MiWFS
 				int cardinality= tuples.Length / dim;
 
                 CultureInfo ci = new CultureInfo("", false);
-                ci.NumberFormat.NumberDecimalSeparator = new string('.', 1);
+                ci.NumberFormat.NumberDecimalSeparator = new string(Constants.decimalPoint, 1);
                 ci.NumberFormat.NumberGroupSeparator = "M";
 
 				points = new DPoint[Math.Min(cardinality, max)];
@@ -941,13 +941,13 @@ namespace TeltaTro.MelsaNex.MiWFS
 
                 // When the child was neither LinearRing nor Ring, it was skipped above. Whatever
                 // element comes next is then handed to ParseRing.
-                Ring gmlPolygon = xmlReader.IsStartElement(GmlConstants.LinearRing, GmlConstants.Gml) ?
+                Ring ring = xmlReader.IsStartElement(GmlConstants.LinearRing, GmlConstants.Gml) ?
                     ParseLinearRing(xmlReader, csys, isInterior) :
                     ParseRing(xmlReader, csys, isInterior);
 
-                if (gmlPolygon != null)
+                if (ring != null)
                 {
-                    ringList.Add(gmlPolygon);
+                    ringList.Add(ring);
                 }
 
                 xmlReader.MoveToContent();
@@ -982,8 +982,8 @@ namespace TeltaTro.MelsaNex.MiWFS
 
                 for (int i = ringArray.Length - 1; i >= 0; --i)
                 {
-                    Ring gmlPolygon = ringArray[i];
-                    gmlPolygon.Dispose();
+                    Ring ring = ringArray[i];
+                    ring.Dispose();
                 }
             }
 
@@ -1064,8 +1064,8 @@ namespace TeltaTro.MelsaNex.MiWFS
 
                 for (int i = ringArray.Length - 1; i >= 0; --i)
                 {
-                    Ring gmlPolygon = ringArray[i];
-                    gmlPolygon.Dispose();
+                    Ring ring = ringArray[i];
+                    ring.Dispose();
                 }
             }
             return multiPolygon;
@@ -1131,8 +1131,8 @@ namespace TeltaTro.MelsaNex.MiWFS
 
                 for (int i = ringArray.Length - 1; i >= 0; --i)
                 {
-                    Ring gmlPolygon = ringArray[i];
-                    gmlPolygon.Dispose();
+                    Ring ring = ringArray[i];
+                    ring.Dispose();
                 }
             }
             return multiPolygon;
@@ -1153,8 +1153,8 @@ namespace TeltaTro.MelsaNex.MiWFS
 
                 for (int i = ringArray.Length - 1; i >= 0; --i)
                 {
-                    Ring gmlPolygon = ringArray[i];
-                    gmlPolygon.Dispose();
+                    Ring ring = ringArray[i];
+                    ring.Dispose();
                 }
             }
             return multiPolygon;
@@ -1201,13 +1201,13 @@ namespace TeltaTro.MelsaNex.MiWFS
                             xmlReader.Skip();
                         }
 
-                        Ring gmlPolygon = xmlReader.IsStartElement(GmlConstants.LinearRing, GmlConstants.Gml) ? 
+                        Ring ring = xmlReader.IsStartElement(GmlConstants.LinearRing, GmlConstants.Gml) ? 
                             ParseLinearRing(xmlReader, csys, isInterior) : 
                             ParseRing(xmlReader, csys, isInterior);
 
-                        if (gmlPolygon != null)
+                        if (ring != null)
                         {
-                            ringList.Add(gmlPolygon);
+                            ringList.Add(ring);
                         }
 
                         xmlReader.MoveToContent();
@@ -1367,8 +1367,8 @@ namespace TeltaTro.MelsaNex.MiWFS
 
                 for (int i = ringArray.Length - 1; i >= 0; --i)
                 {
-                    Ring curve = ringArray[i];
-                    curve.Dispose();
+                    Ring ring = ringArray[i];
+                    ring.Dispose();
                 }
             }
 
