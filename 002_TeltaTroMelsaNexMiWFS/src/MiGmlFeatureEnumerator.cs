@@ -59,14 +59,9 @@ namespace TeltaTro.MelsaNex.MiWFS
 
             string qname = _featureCollection.FeatureType;
             string ns = _featureCollection.ColumnNamespaceUrl;
-            // The feature type may be a prefixed name such as "ns:Type". The prefix is extracted
-            // here.
+            // The feature type may be a prefixed name such as "ns:Type"; its last part is the
+            // local name.
             string[] splits = qname.Split(new char[] { ':' });
-            String prefix = String.Empty;
-            if (splits.Length == 2)
-            {
-                prefix = splits[0];
-            }
             _featureCollection.XmlReader.MoveToContent();
 
             // When the reader is back at the collection depth or above, no features remain and the
@@ -89,7 +84,6 @@ namespace TeltaTro.MelsaNex.MiWFS
                     _featureCollection.XmlReader.MoveToContent();
                     _featureCollection.XmlReader.ReadStartElement();
 
-                    string namespaceUri = _featureCollection.XmlReader.NamespaceURI;
                     if (_featureCollection.XmlReader.IsStartElement("boundedBy", "http://www.opengis.net/gml"))
                     {
                         _featureCollection.XmlReader.Skip();
@@ -247,8 +241,8 @@ namespace TeltaTro.MelsaNex.MiWFS
                     case MiDbType.Time:
                         {
                             // Only the time of day is kept from the parsed DateTime.
-                            DateTime msec = XmlConvert.ToDateTime(valueString, XmlDateTimeSerializationMode.Unspecified);
-                            val = new Time(msec);
+                            DateTime dateTime = XmlConvert.ToDateTime(valueString, XmlDateTimeSerializationMode.Unspecified);
+                            val = new Time(dateTime);
                             break;
                         }
                     case MiDbType.Boolean:
