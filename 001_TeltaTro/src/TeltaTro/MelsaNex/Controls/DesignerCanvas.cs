@@ -242,8 +242,8 @@ namespace TeltaTro.MelsaNex.Controls
         ScaleTransform st = this.LayoutTransform as ScaleTransform;
         if ( st != null )
         {
-          st.ScaleX = ( double )_scale;
-          st.ScaleY = ( double )_scale;
+          st.ScaleX = _scale;
+          st.ScaleY = _scale;
 
           double inversed = CalculateInverseScaleLt100(_scale);
           this.SnapEngine.Scale = inversed;

@@ -77,7 +77,7 @@ namespace TeltaTro.MelsaNex.Controls
                 if (designerItem != null)
                     if (designerItem.IsSelected)
                     if(designerItem.Content is IFrame && (designerItem.Content as IFrame).CanRotate)
-                        this._intialAngleCollection[i] = ((DesignerItem) designerItem).RotationAngle;
+                        this._intialAngleCollection[i] = designerItem.RotationAngle;
             }
 
             //calculate the axis of rotation: this is the designerItem's rendertransform origin.
@@ -141,7 +141,7 @@ namespace TeltaTro.MelsaNex.Controls
 
             // fetch the RotateTransform cut-out of the elements RenderTransform-Property
             // so this can be used with or without a specfic RotateTransform
-            this._rotateTransform = ((DesignerItem) this._designerItem).RenderTransform as RotateTransform ?? new RotateTransform(0);
+            this._rotateTransform = this._designerItem.RenderTransform as RotateTransform ?? new RotateTransform(0);
 
             // AngleBetween is negated before use, so it is the negated value that is added to
             // every start angle.
