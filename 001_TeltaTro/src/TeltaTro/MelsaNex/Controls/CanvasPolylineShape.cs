@@ -240,33 +240,33 @@ namespace TeltaTro.MelsaNex.Controls
             if (_shapePoints.Count >= _minimumNumberOfPoints)
             {
                 // Gather all the required data given the shape's geometry.
-                double mousePoX = _shapePoints[0].X, mousePoY = _shapePoints[0].X, sMaxX = _shapePoints[0].Y, sMaxY = _shapePoints[0].Y;
+                double minX = _shapePoints[0].X, maxX = _shapePoints[0].X, minY = _shapePoints[0].Y, maxY = _shapePoints[0].Y;
                 for (int i = 1; i < _shapePoints.Count; i++)
                 {
                     Point point = _shapePoints[i];
-                    if (point.X < mousePoX) { mousePoX = point.X; }
-                    if (point.Y < sMaxX) { sMaxX = point.Y; }
-                    if (point.X > mousePoY) { mousePoY = point.X; }
-                    if (point.Y > sMaxY) { sMaxY = point.Y; }
+                    if (point.X < minX) { minX = point.X; }
+                    if (point.Y < minY) { minY = point.Y; }
+                    if (point.X > maxX) { maxX = point.X; }
+                    if (point.Y > maxY) { maxY = point.Y; }
                 }
-                double thick = _largestStrokeThickeness;
+                double thick = LargestStrokeThickness;
 
-                MousePoint1 = new Point(mousePoX - thick / 2, sMaxX - thick / 2);
-                MousePoint2 = new Point(mousePoY - thick / 2, sMaxY - thick / 2);
+                MousePoint1 = new Point(minX - thick / 2, minY - thick / 2);
+                MousePoint2 = new Point(maxX - thick / 2, maxY - thick / 2);
 
-                UpdateBoundsWithStrokeThickness(mousePoX, sMaxX, mousePoY, sMaxY);
+                UpdateBoundsWithStrokeThickness(minX, minY, maxX, maxY);
                 InitShapeMins();
             }
         }
 
-        private double _largestStrokeThickeness
+        private double LargestStrokeThickness
         {
             get
             {
                 var maxThickness = 0.0;
-                if ((Shape is Shape))
+                if (Shape != null)
                 {
-                    maxThickness = Math.Max(maxThickness, ((Shape)Shape).StrokeThickness);
+                    maxThickness = Math.Max(maxThickness, Shape.StrokeThickness);
                 }
                 return maxThickness;
             }
