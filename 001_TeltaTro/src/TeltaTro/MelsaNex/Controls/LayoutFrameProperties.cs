@@ -846,8 +846,7 @@ namespace TeltaTro.MelsaNex.Controls
         {
             // The copy constructor does not run the Point constructor; every field comes from this
             // instance.
-            var currentItem = new LayoutFrameProperties(this);
-            return currentItem;
+            return new LayoutFrameProperties(this);
         }
 
         /// <summary>

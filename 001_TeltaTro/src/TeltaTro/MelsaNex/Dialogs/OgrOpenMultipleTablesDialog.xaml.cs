@@ -33,7 +33,7 @@ namespace TeltaTro.MelsaNex.Dialogs
             /// </summary>
             public static int ToIndex(int view)
             {
-                int idx = (int)(view switch {
+                return view switch {
                     _openBrowser => 1,
                     _addToMapper => 2,
                     _openMapper => 3,
@@ -41,8 +41,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                     _autoLoadBestFit => 0,
                     _noOpen => 5,
                     _ => -1
-                });
-                return idx;
+                };
             }
 
             /// <summary>
@@ -51,7 +50,7 @@ namespace TeltaTro.MelsaNex.Dialogs
             /// </summary>
             public static int FromIndex(int index)
             {
-                int value = index switch {
+                return index switch {
                     0 => _autoLoadBestFit,
                     1 => _openBrowser,
                     2 => _addToMapper,
@@ -60,7 +59,6 @@ namespace TeltaTro.MelsaNex.Dialogs
                     5 => _noOpen,
                     _ => _autoLoadBestFit
                 };
-                return value;
             }
         }
 
