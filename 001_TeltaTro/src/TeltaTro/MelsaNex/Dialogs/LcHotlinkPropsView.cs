@@ -44,7 +44,7 @@ namespace TeltaTro.MelsaNex.Dialogs
         private void InitializeDialog()
         {
             _defaultTitle = "HotLink Options";
-            this.Text = _theController.GetHotlinkStrings(2067);
+            this.Text = _theController.GetHotlinkStrings((int)HotlinkStrings.DIALOGHEADER);
 
             int defCount = _theHotlinkPropsInfo.Definitions.Count;
             if(defCount < 1)
@@ -65,7 +65,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 // back to empty.
                 if(curDefinition.Expression.Value == String.Empty)
                 {
-                    hlItem.SubItems[0].Text = _theController.GetHotlinkStrings(3458); // [none]
+                    hlItem.SubItems[0].Text = _theController.GetHotlinkStrings((int)HotlinkStrings.UNDEFINED); // [none]
                 }
                 else
                 {
@@ -113,31 +113,31 @@ namespace TeltaTro.MelsaNex.Dialogs
                 switch(curDefinition.Mode.Value)
                 {
                     case HotlinkMode.LABEL:
-                        modeInfo = _theController.GetHotlinkStrings(3455); // Labels
+                        modeInfo = _theController.GetHotlinkStrings((int)HotlinkStrings.LABELS); // Labels
                         break;
 
                     case HotlinkMode.OBJ:
-                        modeInfo = _theController.GetHotlinkStrings(3456); // Objects
+                        modeInfo = _theController.GetHotlinkStrings((int)HotlinkStrings.OBJECTS); // Objects
                         break;
 
                     case HotlinkMode.BOTH:
-                        modeInfo = _theController.GetHotlinkStrings(3457); // Objects and Labels
+                        modeInfo = _theController.GetHotlinkStrings((int)HotlinkStrings.LABELSNOBJECTS); // Objects and Labels
                         break;
 
                     // Unknown modes show as Labels, matching the radio-button fallback below.
                     default:
-                        modeInfo = _theController.GetHotlinkStrings(3455); // Labels
+                        modeInfo = _theController.GetHotlinkStrings((int)HotlinkStrings.LABELS); // Labels
                         break;
                 }
                 hlItem.SubItems.Add(modeInfo);
 
                 if(curDefinition.Relative.Value == true)
                 {
-                    hlItem.SubItems.Add(_theController.GetHotlinkStrings(3464)); // Relative
+                    hlItem.SubItems.Add(_theController.GetHotlinkStrings((int)HotlinkStrings.ON)); // Relative
                 }
                 else
                 {
-                    hlItem.SubItems.Add(_theController.GetHotlinkStrings(3465)); // Absolute
+                    hlItem.SubItems.Add(_theController.GetHotlinkStrings((int)HotlinkStrings.OFF)); // Absolute
                 }
 
                 // A null or empty alias is shown with the 2039 text.
@@ -148,7 +148,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 }
                 else
                 {
-                    hlItem.SubItems.Add(_theController.GetHotlinkStrings(2039));
+                    hlItem.SubItems.Add(_theController.GetHotlinkStrings((int)HotlinkStrings.NONE));
                 }
                 lvHLGrid.Items.AddRange(new ListViewItem[]{hlItem});
             }
@@ -283,9 +283,9 @@ namespace TeltaTro.MelsaNex.Dialogs
             }
 
             int indx = this.cboHLFileName.Items.Count;
-            this.cboHLFileName.Items.Insert(indx, _theController.GetHotlinkStrings(2041));
-            this.cboHLAliasExpr.Items.Insert(indx, _theController.GetHotlinkStrings(2041));
-            this.cboHLAliasExpr.Items.Insert(0, _theController.GetHotlinkStrings(2039));
+            this.cboHLFileName.Items.Insert(indx, _theController.GetHotlinkStrings((int)HotlinkStrings.EXPRESSION));
+            this.cboHLAliasExpr.Items.Insert(indx, _theController.GetHotlinkStrings((int)HotlinkStrings.EXPRESSION));
+            this.cboHLAliasExpr.Items.Insert(0, _theController.GetHotlinkStrings((int)HotlinkStrings.NONE));
         }
 
         /// <summary>
@@ -294,14 +294,14 @@ namespace TeltaTro.MelsaNex.Dialogs
         /// </summary>
         private void DisplayDefaultControls()
         {
-            lvHLGrid.Columns[0].Text = _theController.GetHotlinkStrings(3451);
-            lvHLGrid.Columns[1].Text = _theController.GetHotlinkStrings(3452);
-            lvHLGrid.Columns[2].Text = _theController.GetHotlinkStrings(3453);
-            lvHLGrid.Columns[3].Text = _theController.GetHotlinkStrings(7730);
+            lvHLGrid.Columns[0].Text = _theController.GetHotlinkStrings((int)HotlinkStrings.FNAMEEXPRESSION);
+            lvHLGrid.Columns[1].Text = _theController.GetHotlinkStrings((int)HotlinkStrings.ACTIVATIONMODE);
+            lvHLGrid.Columns[2].Text = _theController.GetHotlinkStrings((int)HotlinkStrings.RELATIVEPATH);
+            lvHLGrid.Columns[3].Text = _theController.GetHotlinkStrings((int)HotlinkStrings.ALIASEXPRESSION);
 
             // The 3454 string must hold at least four semicolon-separated integers, one width per
             // column; otherwise the indexing or Convert.ToInt32 throws.
-            string[] wids = _theController.GetHotlinkStrings(3454).Split(';');
+            string[] wids = _theController.GetHotlinkStrings((int)HotlinkStrings.COLHEADERWIDTH).Split(';');
 
             lvHLGrid.Columns[0].Width = Convert.ToInt32(wids[0]);
             lvHLGrid.Columns[1].Width = Convert.ToInt32(wids[1]);
@@ -327,13 +327,13 @@ namespace TeltaTro.MelsaNex.Dialogs
             // than with the check box. At least one space is always added. The spaces are measured
             // in front of the header text, as the difference: where a text of spaces alone measures
             // the same however long it is (Mono), the loop would never end.
-            string header = _theController.GetHotlinkStrings(3451);
+            string header = _theController.GetHotlinkStrings((int)HotlinkStrings.FNAMEEXPRESSION);
             do
             {
                 legend += " ";
                 legendwidth = TextRenderer.MeasureText(legend + header, lvHLGrid.Font).Width - TextRenderer.MeasureText(header, lvHLGrid.Font).Width;
             } while(legendwidth < (bounds.Left + gap));
-            legend += _theController.GetHotlinkStrings(3451);
+            legend += _theController.GetHotlinkStrings((int)HotlinkStrings.FNAMEEXPRESSION);
 
             lvHLGrid.Items.RemoveAt(0);
             lvHLGrid.Columns[0].Text = legend;
@@ -396,14 +396,14 @@ namespace TeltaTro.MelsaNex.Dialogs
             newHLItem.Checked = true;
             hld.Enabled.Value = true;
             
-            newHLItem.SubItems.Add(_theController.GetHotlinkStrings(3455)); // Labels
+            newHLItem.SubItems.Add(_theController.GetHotlinkStrings((int)HotlinkStrings.LABELS)); // Labels
             hld.Mode.Value = HotlinkMode.LABEL;
             
-            newHLItem.SubItems.Add(_theController.GetHotlinkStrings(3465)); // Absolute
+            newHLItem.SubItems.Add(_theController.GetHotlinkStrings((int)HotlinkStrings.OFF)); // Absolute
             hld.Relative.Value = false;
 
-            newHLItem.SubItems.Add(_theController.GetHotlinkStrings(2039));
-            hld.Alias.Value = _theController.GetHotlinkStrings(2039); // Default
+            newHLItem.SubItems.Add(_theController.GetHotlinkStrings((int)HotlinkStrings.NONE));
+            hld.Alias.Value = _theController.GetHotlinkStrings((int)HotlinkStrings.NONE); // Default
 
             lvHLGrid.Items.AddRange(new ListViewItem[]{newHLItem});
 
@@ -519,7 +519,7 @@ namespace TeltaTro.MelsaNex.Dialogs
             {
                 ListView.SelectedListViewItemCollection selectedItems = lvHLGrid.SelectedItems;
 
-                if(txtValue.CompareTo(_theController.GetHotlinkStrings(2041)) == 0)
+                if(txtValue.CompareTo(_theController.GetHotlinkStrings((int)HotlinkStrings.EXPRESSION)) == 0)
                 {
                     if(selectedItems.Count > 0)
                     {
@@ -579,7 +579,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                         }
                     }
                 }
-                else if(txtValue.CompareTo(_theController.GetHotlinkStrings(3458)) == 0)
+                else if(txtValue.CompareTo(_theController.GetHotlinkStrings((int)HotlinkStrings.UNDEFINED)) == 0)
                 {
                     txtValue = string.Empty;
                 }
@@ -613,7 +613,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 
             if(selectedItems.Count > 0)
             {
-                selectedItems[0].SubItems[1].Text = _theController.GetHotlinkStrings(3455); // Labels
+                selectedItems[0].SubItems[1].Text = _theController.GetHotlinkStrings((int)HotlinkStrings.LABELS); // Labels
                 theItemIndex = selectedItems[0].Index;
                 if(theItemIndex < _theHotlinkPropsInfo.Definitions.Count)
                 {
@@ -630,7 +630,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 
             if(selectedItems.Count > 0)
             {
-                selectedItems[0].SubItems[1].Text = _theController.GetHotlinkStrings(3456); // Objects
+                selectedItems[0].SubItems[1].Text = _theController.GetHotlinkStrings((int)HotlinkStrings.OBJECTS); // Objects
                 theItemIndex = selectedItems[0].Index;
                 if(theItemIndex < _theHotlinkPropsInfo.Definitions.Count)
                 {
@@ -647,7 +647,7 @@ namespace TeltaTro.MelsaNex.Dialogs
 
             if(selectedItems.Count > 0)
             {
-                selectedItems[0].SubItems[1].Text = _theController.GetHotlinkStrings(3457); // Objects and Labels
+                selectedItems[0].SubItems[1].Text = _theController.GetHotlinkStrings((int)HotlinkStrings.LABELSNOBJECTS); // Objects and Labels
                 theItemIndex = selectedItems[0].Index;
                 if(theItemIndex < _theHotlinkPropsInfo.Definitions.Count)
                 {
@@ -694,7 +694,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 // A row expression missing from the list, other than the 3458 placeholder, goes
                 // into the single custom slot before the last entry, the same slot the expression
                 // handler uses.
-                if((indx == -1 ) && (expr.CompareTo(_theController.GetHotlinkStrings(3458)) != 0))
+                if((indx == -1 ) && (expr.CompareTo(_theController.GetHotlinkStrings((int)HotlinkStrings.UNDEFINED)) != 0))
                 {
                     if(_ExpAdded == false)
                     {
@@ -713,15 +713,15 @@ namespace TeltaTro.MelsaNex.Dialogs
                 cboHLFileName.SelectedIndex = indx;
 
                 string modeInfo = selectedItems[0].SubItems[1].Text;
-                if(string.Compare(modeInfo, _theController.GetHotlinkStrings(3455)) == 0) // Labels
+                if(string.Compare(modeInfo, _theController.GetHotlinkStrings((int)HotlinkStrings.LABELS)) == 0) // Labels
                 {
                     rbtnHLLabels.Checked = true;
                 }
-                else if(string.Compare(modeInfo, _theController.GetHotlinkStrings(3456)) == 0) // Objects
+                else if(string.Compare(modeInfo, _theController.GetHotlinkStrings((int)HotlinkStrings.OBJECTS)) == 0) // Objects
                 {
                     rbtnHLObjects.Checked = true;
                 }
-                else if(string.Compare(modeInfo, _theController.GetHotlinkStrings(3457)) == 0) // Objects and labels
+                else if(string.Compare(modeInfo, _theController.GetHotlinkStrings((int)HotlinkStrings.LABELSNOBJECTS)) == 0) // Objects and labels
                 {
                     rbtnHLLabelsnObjects.Checked = true;
                 }
@@ -731,11 +731,11 @@ namespace TeltaTro.MelsaNex.Dialogs
                 }
 
                 string fileInfo = selectedItems[0].SubItems[2].Text;
-                if(string.Compare(fileInfo, _theController.GetHotlinkStrings(3464)) == 0) // Relative
+                if(string.Compare(fileInfo, _theController.GetHotlinkStrings((int)HotlinkStrings.ON)) == 0) // Relative
                 {
                     chkHLFileLocations.Checked = true;
                 }
-                else if(string.Compare(fileInfo, _theController.GetHotlinkStrings(3465)) == 0) // Absolute
+                else if(string.Compare(fileInfo, _theController.GetHotlinkStrings((int)HotlinkStrings.OFF)) == 0) // Absolute
                 {
                     chkHLFileLocations.Checked = false;
                 }
@@ -748,7 +748,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 string alias = selectedItems[0].SubItems[3].Text;
                 int indexAlias = cboHLAliasExpr.FindStringExact(alias);
 
-                if ((indexAlias == -1) && (alias.CompareTo(_theController.GetHotlinkStrings(2039)) != 0))
+                if ((indexAlias == -1) && (alias.CompareTo(_theController.GetHotlinkStrings((int)HotlinkStrings.NONE)) != 0))
                 {
                     if (_AliasExpAdded == false)
                     {
@@ -782,7 +782,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 theItemIndex = selectedItems[0].Index;
                 if(chkHLFileLocations.Checked == true)
                 {
-                    selectedItems[0].SubItems[2].Text = _theController.GetHotlinkStrings(3464); // Relative
+                    selectedItems[0].SubItems[2].Text = _theController.GetHotlinkStrings((int)HotlinkStrings.ON); // Relative
                     if(theItemIndex < _theHotlinkPropsInfo.Definitions.Count)
                     {
                         _theHotlinkPropsInfo.Definitions[theItemIndex].Relative.Value = true;
@@ -790,7 +790,7 @@ namespace TeltaTro.MelsaNex.Dialogs
                 }
                 else
                 {
-                    selectedItems[0].SubItems[2].Text = _theController.GetHotlinkStrings(3465); // Absolute
+                    selectedItems[0].SubItems[2].Text = _theController.GetHotlinkStrings((int)HotlinkStrings.OFF); // Absolute
                     if(theItemIndex < _theHotlinkPropsInfo.Definitions.Count)
                     {
                         _theHotlinkPropsInfo.Definitions[theItemIndex].Relative.Value = false;
@@ -938,7 +938,7 @@ namespace TeltaTro.MelsaNex.Dialogs
             {
                 ListView.SelectedListViewItemCollection selectedItems = lvHLGrid.SelectedItems;
 
-                if ((txtValue.CompareTo(_theController.GetHotlinkStrings(2041)) == 0) && (selectedItems.Count > 0))
+                if ((txtValue.CompareTo(_theController.GetHotlinkStrings((int)HotlinkStrings.EXPRESSION)) == 0) && (selectedItems.Count > 0))
                 {
                     theExpr = selectedItems[0].SubItems[3].Text;
                     if (_theController.ShowExpressionDialog(ref theExpr, _theController.GetActiveTableName()) == true)
