@@ -587,9 +587,9 @@ namespace TeltaTro.MelsaNex.Dialogs
                         {
                             if (!chkBoxLimitToSelection.IsEnabled || (chkBoxLimitToSelection.IsChecked.HasValue && !chkBoxLimitToSelection.IsChecked.Value))
                             {
-                                var findLastActiveWndwId = _controller.GetLastActiveWindowMapper();
+                                var lastMapperWindowId = _controller.GetLastActiveWindowMapper();
 
-                                var dialog = new LargeTableMessageDialog(chkBoxLimitUsingCurrentMap.IsEnabled, findLastActiveWndwId, _controller);
+                                var dialog = new LargeTableMessageDialog(chkBoxLimitUsingCurrentMap.IsEnabled, lastMapperWindowId, _controller);
                                 
                                 dialog.RowWarnLimit = RowCountWarnLimit;
                                 // The limit that "Limit rows" applies: the typed one, or 1000 as below.

@@ -70,8 +70,8 @@ namespace TeltaTro.MelsaNex.Dialogs
             // nothing selected, the controller gets nothing.
             for (int i = 0; i < lstLayers.SelectedItems.Count; i++)
             {
-                TableDefinition indexName = (TableDefinition)lstLayers.SelectedItems[i];
-                _controller.AddToSelectedTables(indexName);
+                TableDefinition table = (TableDefinition)lstLayers.SelectedItems[i];
+                _controller.AddToSelectedTables(table);
             }
         }
 
