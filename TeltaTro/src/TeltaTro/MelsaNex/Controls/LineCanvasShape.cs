@@ -205,11 +205,11 @@ namespace TeltaTro.MelsaNex.Controls
             {
                 return LineDirection.HorizontalStartRight;
             }
-            else if (WpfHelper.DoublesEqual(startpt.X, endpt.X) && startpt.Y > endpt.Y)
+            else if (WpfHelper.DoublesEqual(startpt.X, endpt.X) && startpt.Y < endpt.Y)
             {
                 return LineDirection.VerticalStartTop;
             }
-            else if (WpfHelper.DoublesEqual(startpt.X, endpt.X) && startpt.Y < endpt.Y)
+            else if (WpfHelper.DoublesEqual(startpt.X, endpt.X) && startpt.Y > endpt.Y)
             {
                 return LineDirection.VerticalStartBottom;
             }
