@@ -115,6 +115,9 @@ namespace TeltaTro.MelsaNex.Controls
 
         protected void RotateThumbDragCompleted(object sender, DragCompletedEventArgs e)
         {
+            // A drag ignored at its start (no DesignerItem) has nothing to end.
+            if (this._designerItem == null) return;
+
             // A drag with no movement is reported as cancelled, so a simple click on the handle
             // records no change.
             if (!WpfHelper.PixelsEqual(e.HorizontalChange, 0) || !WpfHelper.PixelsEqual(e.VerticalChange, 0))
