@@ -25,8 +25,8 @@ namespace TeltaTro.MelsaNex.Controls
 
         private void SearchTermsBox_OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            // Re-raises the same args here, so their routed event and original source are kept.
-            RaiseEvent(e);
+            // TextChanged bubbles, so it already reaches this control's TextChanged subscribers;
+            // raising the same args again would call them twice.
         }
 
         public event TextChangedEventHandler TextChanged
